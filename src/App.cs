@@ -1,14 +1,4 @@
-using NorthernApex;
-using NorthernApex.CabineTRACK;
-using NorthernApex.RFID;
-using NorthernApex.RFID.Auras;
-using NorthernApex.RFID.DataParser;
-using NorthernApex.RFID.EPCglobal;
-using NorthernApex.RFID.EPCglobal.C1G2;
-using NorthernApex.RFID.EPCglobal.Gen2Induction;
-using NorthernApex.RFID.ReadLogging;
 using NorthernApex.RFID.ThingMagic;
-using NorthernApex.ResultReporting;
 using Singletons;
 using System;
 using System.Data.SqlClient;
@@ -59,6 +49,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 		/// </summary>
 		public static AppConfig Configuration { get; set; }
 
+		/// <summary>
+		/// Name of the JSON settings file in the data folder.
+		/// </summary>
+		public const string ApplicationConfigFileName = "WarehouseRFIDVerification.json";
+
 		#endregion Properties
 
 		#region ==================== PRIVATE ====================
@@ -83,11 +78,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 		internal static string GetConnectionString()
 		{
 			return (CreateSqlConnectionString(
-						Configuration.SqlServerDatabase,
-						Configuration.SqlServerInstance,
-						Configuration.SecurityTrusted,
-						Configuration.SecurityUid,
-						Configuration.SecurityPwd));
+						Configuration.SQLInitialCatalog,
+						Configuration.SQLDataSource,
+						Configuration.SQLIntegratedSecurity,
+						Configuration.SQLUser,
+						Configuration.SQLPassword));
 		}
 
 		/// <summary>

@@ -59,6 +59,15 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         public string Warehouse { get; set; }
         public TimeSpan InactivityTimeout { get; set; }
 
+        // Access
+        public string AllowedAdminBadges { get; set; }
+        public string AdminName { get; set; }
+        public string AdminPassword { get; set; }
+        public string SupervisorName { get; set; }
+        public string SupervisorPassword { get; set; }
+        public string SupervisorRole { get; set; }
+        public string OperatorName { get; set; }
+
 
         // SQL server
         public string SQLDataSource { set; get; }
@@ -104,6 +113,15 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             Warehouse = ((int)ModelEnums.Warehouse.E1).ToString();
             // 3000 ms is a 3 second inactivity timeout.
             InactivityTimeout = TimeSpan.FromMilliseconds(3000);
+
+            // An empty list lets no badge in until one is configured.
+            AllowedAdminBadges = "";
+            AdminName = "";
+            AdminPassword = "";
+            SupervisorName = "";
+            SupervisorPassword = "";
+            SupervisorRole = "";
+            OperatorName = "";
 
             SQLDataSource = SQLDataSource_default;
             SQLInitialCatalog = SQLInitialCatalog_default;

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using NorthernApex.Logger;
 
 namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 {
@@ -203,6 +204,25 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 {
                     return MainExecutingAssembly.GetName().Name;
                 }
+            }
+
+            /// <summary>
+            /// Product name and version of the main assembly
+            /// </summary>
+            public static string FullName
+            {
+                get
+                {
+                    return string.Format("{0} {1}", ProductName, Version);
+                }
+            }
+
+            /// <summary>
+            /// Writes title, version and location of the main assembly to the log
+            /// </summary>
+            public static void LogAssemblyInformation()
+            {
+                Log.Write(LogLevel.Info, "{0} {1} started from {2}", Title, Version, MainExecutingAssembly.Location);
             }
 
             /// <summary>

@@ -97,6 +97,16 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 			this.mLastActivityTime = DateTime.Now;
 		}
 
+        /// <summary>
+        /// A badge control with the configured inactivity timeout, reading badges on the named port.
+        /// </summary>
+        public static BadgeControl GetDefaultBadgeControl(string ComPort)
+        {
+            BadgeControl badgeControl = new BadgeControl(App.Configuration.InactivityTimeout);
+            badgeControl.mComPort = ComPort;
+            return badgeControl;
+        }
+
         #endregion Constructors
 
 

@@ -10,6 +10,7 @@ using NorthernApex.RFID.ThingMagic.C1G2;
 using NorthernApex.Logger;
 using NorthernApex.CabineTRACK.AWC;
 using NorthernApex.FTDI;
+using CabineTrack.Talvonia.WarehouseRFIDVerification.Properties;
 
 namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 {
@@ -229,6 +230,14 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         public bool IsIdle { get; private set; }
 
         /// <summary>
+        /// Current state of the controller.
+        /// </summary>
+        public CtrlState Status
+        {
+            get { return _currentState; }
+        }
+
+        /// <summary>
         /// Transmit Power in dBm (only positive numbers).
         /// </summary>
         public double TxPower
@@ -272,6 +281,30 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         private Antennas _antennaSetting;
 
         /// <summary>
+        /// Use the given antenna.
+        /// </summary>
+        public void With(Antennas Antenna)
+        {
+            this.Antenna = Antenna;
+        }
+
+        /// <summary>
+        /// Use the given antenna number.
+        /// </summary>
+        public void With(int Antenna)
+        {
+            this.Antenna = (Antennas)Antenna;
+        }
+
+        /// <summary>
+        /// Verify using the given antenna number.
+        /// </summary>
+        public void VerificationWith(int Antenna)
+        {
+            this.Antenna = (Antennas)Antenna;
+        }
+
+        /// <summary>
         /// Minimum Tx Power.
         /// </summary>
         public double MinTxPower_dBm
@@ -300,6 +333,14 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         /// Gen2 Session.
         /// </summary>
         private Session _session;
+
+        /// <summary>
+        /// Set the Gen2 session (the mode) used from the next start.
+        /// </summary>
+        public void SetMode(int Mode)
+        {
+            Gen2Session = (Session)Mode;
+        }
 
         /// <summary>
         /// Gen2 C1G2 Target (Default A)
@@ -370,6 +411,32 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // first.
             _processTimeOut_ms = TimeOut_ms;
             _eventQueue.Enqueue(new CtrlEvent(CtrlEventId.ReadTagStart));
+        }
+
+        /// <summary>
+        /// Set the process timeout that the next read start arms.
+        /// </summary>
+        /// <param name="Timeout_ms">Read time in milliseconds.</param>
+        public void ReadForInMilliseconds(int Timeout_ms)
+        {
+            _processTimeOut_ms = Timeout_ms;
+        }
+
+        /// <summary>
+        /// Queue a control event by its number.
+        /// </summary>
+        /// <param name="Command">A CtrlEventId value.</param>
+        public void SendCommand(int Command)
+        {
+            _eventQueue.Enqueue(new CtrlEvent((CtrlEventId)Command));
+        }
+
+        /// <summary>
+        /// Ask for the reader information; <see cref="ReaderInformationChange" /> reports it.
+        /// </summary>
+        public void Refresh()
+        {
+            _eventQueue.Enqueue(new CtrlEvent(CtrlEventId.GetReaderStatus));
         }
 
         /// <summary>
@@ -575,7 +642,30 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             _processTimer = new System.Threading.Timer(OnProcessTimeout, null, Timeout.Infinite, Timeout.Infinite);
         }
 
+        /// <summary>
+        /// Create an MXeControl set from the application's configuration.
+        /// </summary>
+        public static MXeControl GetDefaultMXeControl()
+        {
+            MXeControl Ctrl = new MXeControl();
+            Ctrl.SerialNumber = App.Configuration.RG900_SerialNumber;
+            Ctrl.Antenna = (Antennas)App.Configuration.RG900_Antenna;
+            // The TxPower setter needs a reader for its range, so the power goes into the field.
+            Ctrl._txPower_dBm = App.Configuration.RG900_TxPower_dBm;
+            return Ctrl;
+        }
+
         #endregion
+
+        /// <summary>
+        /// Start the worker thread.
+        /// </summary>
+        /// <returns>The current state.</returns>
+        public new CtrlState Initialize()
+        {
+            base.Initialize();
+            return Status;
+        }
 
         /// <summary>
         /// <seealso cref="NorthernApex.Threading.ThreadManager.ThreadMain" />
@@ -583,9 +673,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         protected override void ThreadMain()
         {
             // The order of this array is the contract for the switch below: index 2 is the write
-            // event, 5 the kill event and 6 the poll event. WaitAny reports the lowest signaled
-            // index, so shutdown at index 0 always wins, and the queue at index 1 wins over the
-            // three actions.
+            // event, 3 the recode event, 5 the kill event and 6 the poll event. WaitAny reports
+            // the lowest signaled index, so shutdown at index 0 always wins, and the queue at
+            // index 1 wins over the four actions.
             WaitHandle[] Handles = new WaitHandle[] {ShutdownWaitEvent, 
                                                      _eventQueue.WaitHandle, 
                                                      _writeTagEvent,
@@ -633,6 +723,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                             //Write the tag.
                             case 2:
                                 bool W1 = ProcessTagWrite();
+                                break;
+
+                            //Recode the tags.
+                            case 3:
+                                ProcessTagRecode();
                                 break;
 
                             //Kill a given RFID Tag
@@ -746,6 +841,21 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     bool W1 = ConfigureRfidGen2Parameters();
                     _writeTagEvent.Set();
                     bool W2 = _processTimer.Change(_processTimeOut_ms, Timeout.Infinite);
+                    break;
+
+                //Start Recoding Tags
+                case CtrlEventId.RecodeTagStart:
+                    _recodeTagReq = NextEvent.Data as RecodeTagRequest;
+                    IsIdle = false;
+                    SetState(CtrlState.Initializing);
+                    bool RC1 = ConfigureRfidGen2Parameters();
+                    _recodeTagEvent.Set();
+                    bool RC2 = _processTimer.Change(_processTimeOut_ms, Timeout.Infinite);
+                    break;
+
+                //Report the reader information.
+                case CtrlEventId.GetReaderStatus:
+                    ReaderInformationChange?.Invoke(this, _mercuryComm.GetReaderInfo());
                     break;
 
                 //Kill a given RFID Tag
@@ -992,6 +1102,93 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             {
                 Log.Write(LogLevel.ERROR, Formatter.Format("ProcessTagWrite has failed e={0}", ex));
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// One pass of the recode: the visible tags of the current item number get the new item
+        /// number and process code written and are verified on a later pass.
+        /// </summary>
+        private void ProcessTagRecode()
+        {
+            List<RFIDTag> TagList = null;
+            try
+            {
+                // The records share the write buffer, keyed by TID, so each tag is written,
+                // verified and reported once, and a tag of another item number is refused once.
+                if (GetTagList((byte)Antennas.AntMultiplex, 500, out TagList))
+                {
+                    foreach (RFIDTag TA in TagList)
+                    {
+                        IAWCTag AWCTag = TA.EPCData as IAWCTag;
+                        if (AWCTag == null)
+                            continue;
+
+                        WriteTagRecord TagRecord = null;
+                        if (_writeTagMgr.ContainsKey(TA.TagDataAsString))
+                        {
+                            TagRecord = _writeTagMgr[TA.TagDataAsString];
+                        }
+                        else if (AWCTag.ItemNumber != _recodeTagReq.CurrentItemNumber)
+                        {
+                            TagRecord = new WriteTagRecord(TA.EPCData, TA.TagData);
+                            TagRecord.LastError = "Error, Tag item numbers don't match.";
+                            TagRecord.Status = WriteTagRecord.TagStatus.WrongItemNumber;
+                            TagRecord.ErrorCode = WriteTagRecord.TagError.WrongItemNumber;
+                            _writeTagMgr.UpsertTagRecord(TagRecord);
+                            RecodeResponse?.Invoke(this, false, TagRecord, TagRecord.LastError);
+                            continue;
+                        }
+                        else if (_recodeTagReq.CanProcessMoreTags())
+                        {
+                            _recodeTagReq.IncrementTagsInProcess();
+                            TagRecord = new WriteTagRecord(TA.EPCData, TA.TagData, TA.EPCData);
+                            (TagRecord.NewTag as IAWCTag).ItemNumber = _recodeTagReq.NewItemNumber;
+                            (TagRecord.NewTag as IAWCTag).ProcessCode = _recodeTagReq.NewProcessCode;
+                            _writeTagMgr.UpsertTagRecord(TagRecord);
+                        }
+                        else
+                        {
+                            continue;
+                        }
+
+                        switch (TagRecord.Status)
+                        {
+                            //Try the write (again).
+                            case WriteTagRecord.TagStatus.Read:
+                            case WriteTagRecord.TagStatus.WriteError:
+                                if (ProgramUserMemory(TagRecord.TIDAsBytes, TagRecord.NewTag.ToUShortArray()))
+                                    TagRecord.Status = WriteTagRecord.TagStatus.WriteSuccess;
+                                else
+                                    TagRecord.Status = WriteTagRecord.TagStatus.WriteError;
+                                break;
+
+                            //Verify the data written; a mismatch is written again on the next pass.
+                            case WriteTagRecord.TagStatus.WriteSuccess:
+                                if (TA.EPCData.Equals(TagRecord.NewTag))
+                                {
+                                    TagRecord.Status = WriteTagRecord.TagStatus.Verified;
+                                    TagRecord.ErrorCode = WriteTagRecord.TagError.Success;
+                                    _recodeTagReq.IncrementTagsComplete();
+                                    RecodeResponse?.Invoke(this, true, TagRecord, null);
+                                }
+                                else
+                                    TagRecord.Status = WriteTagRecord.TagStatus.WriteError;
+                                break;
+
+                            default:
+                                break;
+                        }
+                    }
+                }
+
+                //All tags asked for are recoded.
+                if (_recodeTagReq.IsComplete())
+                    _eventQueue.Enqueue(new CtrlEvent(CtrlEventId.RecodeTagStop));
+            }
+            catch (Exception ex)
+            {
+                Log.Write(LogLevel.ERROR, Formatter.Format("ProcessTagRecode has failed e={0}", ex));
             }
         }
 
@@ -1800,7 +1997,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
             /// <summary>
             /// The type of Data depends on EventId: a boxed ushort for ReadTag, EPCEncoding for the
-            /// write starts and TagKilled, RFIDTag for KillTagStart and string for TagKillFailed.
+            /// write starts and TagKilled, RecodeTagRequest for RecodeTagStart, RFIDTag for
+            /// KillTagStart and string for TagKillFailed.
             /// </summary>
             public CtrlEvent(CtrlEventId EventId, Object Data)
             {

@@ -128,10 +128,13 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // First we need to check for duplicates            
             if(CheckForDuplicates)
             {
-                // A tag seen before, whether good or bad, is turned away here before its mode is
-                // checked.
+                // A tag seen before, whether good or bad, is turned away here with error code 1
+                // before its mode is checked.
                 if (ContainsTag(NewTag.EPCData.ValueHex))
+                {
+                    NewTag.ErrorCode = 1;
                     return false;
+                }
             }
 
             // Second we need to check the TagMode of the tag

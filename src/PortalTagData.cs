@@ -12,10 +12,10 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
         public PortalTagData(String EPCHexData)
         {
-            EPCData = new EPCEncoding(EPCHexData);
+            EPCData = EPCIdentifier.Identify(new EPCMemory(EPCHexData));
             ErrorCode = 0;
-            // as yields null when the encoding does not implement IAWCTag, and ValidateTag then
-            // rejects the tag with error code 2.
+            // The identified encoding is the AWC one for AWC data; for any other data as yields
+            // null, and ValidateTag then rejects the tag with error code 2.
             AWCTag = EPCData as IAWCTag;
         }
 

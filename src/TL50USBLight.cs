@@ -64,6 +64,14 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             mFrameRateResetEvent = new ManualResetEvent(false);
         }
 
+        /// <summary>
+        /// GetDefaultTL50USBLight creates a light that scans for its COM port.
+        /// </summary>
+        public static TL50USBLight GetDefaultTL50USBLight()
+        {
+            return new TL50USBLight();
+        }
+
         #region Notification Support
         /// <summary>
         /// ConnectionStatusChangedDelegate delegate functions are notified whenever we connect (or reconnect)
@@ -126,6 +134,14 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Status is the state last recorded by the driver.
+        /// </summary>
+        public CtrlState Status
+        {
+            get { return _currentState; }
         }
 
         /// <summary>

@@ -108,23 +108,23 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 		 {
 			 // Settings open only for a badge in the admin list; a cancelled prompt or a denied
 			 // badge leaves everything unchanged.
-			 if ( !VerifyPassword( AppConfig.Singleton.AllowedAdminBadges ) )
+			 if ( !VerifyPassword( App.Configuration.AllowedAdminBadges ) )
 				 return;
 
-			 var frmOption = new frmOptions( reader, scanState != ScanState.Inactive );
+			 var frmOption = new frmOptions( reader, scanState != ScanState.Idle );
 			 try
 			 {
 				 // Both values are read before the dialog opens so that changes made inside it can
 				 // be detected afterwards.
-				 var original1CType = AppConfig.Singleton.UseFivePairs;
-				 var originalDbSchema = AppConfig.Singleton.CoreConnectionSchemaName;
+				 var original1CType = App.Configuration.VerboseLoggingEnabled;
+				 var originalDbSchema = App.Configuration.SQLInitialCatalog;
 				 var ddr = frmOption.ShowDialog();
 
-				 if ( original1CType != AppConfig.Singleton.UseFivePairs )
+				 if ( original1CType != App.Configuration.VerboseLoggingEnabled )
 				 {
-					 AppConfig.Reload();
+					 App.Configuration.Read();
 
-					 if ( AppConfig.Singleton.UseFivePairs )
+					 if ( App.Configuration.VerboseLoggingEnabled )
 					 {
 						 Logger.SetMinimumLevel( new LogFilter( LogLevel.Debug ) );
 					 }
@@ -134,18 +134,18 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 					 }
 					 Logger.Log( LogLevel.Info,
 								 "Reloaded configuration after changing to a {0} backhaul.",
-								 AppConfig.Singleton.UseFivePairs ? "3-pair" : "1-pair" );
+								 App.Configuration.VerboseLoggingEnabled ? "3-pair" : "1-pair" );
 				 }
 
-				 if ( originalDbSchema != AppConfig.Singleton.CoreConnectionSchemaName )
-					 coreClient.ChangeSchema( AppConfig.Singleton.CoreConnectionSchemaName, App.GetConnectionString() );
+				 if ( originalDbSchema != App.Configuration.SQLInitialCatalog )
+					 coreClient.ChangeSchema( App.Configuration.SQLInitialCatalog, App.GetConnectionString() );
 
 				 // A reader is released if capture is off or its address changed. The check below
 				 // then sees it unconfigured and builds it again from the new settings, so the two
 				 // checks must stay in this order.
 				 if ( reader.IsConfigured )
 				 {
-					 if ( !IsCaptureEnabled || reader.ReaderUri != AppConfig.Singleton.RFIDReaderUri )
+					 if ( !IsCaptureEnabled || reader.SerialNumber != App.Configuration.RG900_SerialNumber )
 					 {
 						 ReleaseRfidReader();
 					 }
@@ -157,7 +157,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 				 }
 
 				 // Read power is applied after every dialog, whatever the dialog result.
-				 reader.ReadPowerDb = AppConfig.Singleton.RFIDAntennaReadPowerDb;
+				 reader.TxPower = App.Configuration.RG900_TxPower_dBm;
 			 }
 			 finally
 			 {
@@ -183,7 +183,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 				// Only a confirmed dialog is checked; cancelling returns false without a message.
 				if ( frmEnterPswd.ShowDialog() == DialogResult.OK )
 				{
-					if ( IsBadgeInList( allowedUsers, frmEnterPswd.BadgeID ) )
+					if ( IsBadgeInList( allowedUsers, frmEnterPswd.Password ) )
 					{
 						passwordAccepted = true;
 					}
@@ -267,7 +267,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
 		private void UpdatePalletCount()
 		{
-			int palletCount = palletGroup.PalletCount;
+			int palletCount = palletGroup.TotalQty;
 			// N0 adds group separators and drops decimals, e.g. 12345 becomes "12,345" in an en-US
 			// culture.
 			PalletCountLabel.Text = palletCount.ToString( "N0" );
@@ -279,23 +279,23 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 			// RestoreBounds holds it.
 			if ( WindowState == FormWindowState.Normal )
 			{
-				AppConfig.Singleton.MainFormLocation = Location;
+				App.Configuration.Location = Location;
 			}
 			else
 			{
-				AppConfig.Singleton.MainFormLocation = RestoreBounds.Location;
+				App.Configuration.Location = RestoreBounds.Location;
 			}
-			AppConfig.Singleton.MainFormWindowState = WindowState;
-			AppConfig.Singleton.SaveConfig();
+			App.Configuration.WindowState = WindowState;
+			App.Configuration.Write();
 		}
 
 		private void EnsureVisibleOnScreen()
 		{
-			Point savedLocation = AppConfig.Singleton.MainFormLocation;
+			Point savedLocation = App.Configuration.Location;
 			// An empty point counts as no saved position, so the form keeps its default location.
 			if ( !savedLocation.IsEmpty )
 			{
-				Location = AppConfig.Singleton.MainFormLocation;
+				Location = App.Configuration.Location;
 			}
 		}
 
@@ -306,13 +306,13 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
 		private void ApplyLoginState( string badge, bool isRetry )
 		{
-			badgeControl.SignIn( currentUser, UserNameTextBox.Text );
+			badgeControl.LogInUser( currentUser, UserNameTextBox.Text );
 			BadgeTextBox.Text = "";
 			EmployeeNameLabel.Text = currentUser.EmployeeName;
 			mainTabs.SelectedIndex = 2;
 			ActionPanel.Visible = true;
 			coreClient.SetUserOptions( true, true, true );
-			indicatorLight.TowerLightReset();
+			indicatorLight.SetSegmentOff();
 		}
 		#endregion // Private routines
 	}

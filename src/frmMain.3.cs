@@ -1,5 +1,5 @@
 using System;
-using Tl50UsbDotNet.Tl50UsbDotNet;
+using static Tl50UsbDotNet.Tl50UsbDotNet;
 using NorthernApex.RFID.ThingMagic;
 using NorthernApex.RFID.EPCglobal.TDS;
 using NorthernApex.RFID.ThingMagic.C1G2;
@@ -29,7 +29,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // Trimmed so that the pattern check and the server lookup see the same value that is
             // logged.
             string userBadgeStr = control.Text.Trim();
-            Log((LogLevel)ResourceBlob.ReadInt32(808), string.Format(StringTable.ReadString(2230), userBadgeStr), Array.Empty<object>());
+            Logger.Log((LogLevel)ResourceBlob.ReadInt32(808), string.Format(StringTable.ReadString(2230), userBadgeStr), Array.Empty<object>());
             if(Regex.IsMatch(userBadgeStr, StringTable.ReadString(2273)))
             {
                 // Cleared first so that a failed lookup does not leave the previous user in place.
@@ -38,7 +38,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 var updatedWhen = DateTime.MinValue;
                 if(coreClient.BadgeRead(userBadgeStr, out currentUser, out updated, out updatedWhen))
                 {
-                    Log(LogLevel.DEBUG, string.Format("CWS User {0} - {1} loaded.", currentUser.EmployeeNumber, currentUser.EmployeeName), Array.Empty<object>());
+                    Logger.Log(LogLevel.DEBUG, string.Format("CWS User {0} - {1} loaded.", currentUser.EmployeeNumber, currentUser.EmployeeName), Array.Empty<object>());
                     return true;
                 }
             }
@@ -73,7 +73,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             SetScanState(ScanState.Idle);
             mainTabs.SelectedIndex = ResourceBlob.ReadInt32(864);
             EmployeeNameLabel.Text = null;
-            badgeControl.Clear();
+            badgeControl.LogOutUser();
             BadgeTextBox.Text = "";
             errorProvider.Clear();
             UpdateReaderState();
@@ -114,22 +114,22 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 string tagDescStr = null;
                 string epcDescStr = null;
                 // A serial number already in the session is not checked against the group again.
-                // Only a repeat read of a record flagged as EWR can raise a mismatch here.
+                // Only a repeat read of a record flagged as expired can raise a mismatch here.
                 if(sessionHelper.ContainsKey(tag.SerialNumber))
                 {
                     TagRecord currentTagRecord = sessionHelper[tag.SerialNumber];
-                    if(currentTagRecord.IsEwr)
+                    if(currentTagRecord.IsExpired)
                     {
-                        if(currentTagRecord.Encoding is IAWCTag)
+                        if(currentTagRecord.EPCData is IAWCTag)
                         {
-                            indicatorLight.SetColor((Color)ResourceBlob.ReadInt32(888), ResourceBlob.ReadInt32(892));
+                            indicatorLight.FlashOn((Color)ResourceBlob.ReadInt32(888), ResourceBlob.ReadInt32(892));
                         }
                         else
                         {
                             mismatch = true;
                         }
                     }
-                    currentTagRecord.Status = TagRecord.TagStatus.Seen;
+                    currentTagRecord.Status = TagRecord.TagStatus.Duplicate;
                 }
                 else
                 {
@@ -137,11 +137,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     // the group therefore reaches the mismatch branch only once, and later reads
                     // take the branch above.
                     sessionHelper.Add(tag.SerialNumber, new TagRecord(tag.EPCData));
-                    if(palletGroup.IsPalletGroupRfidTag(tag.EPCData, out tagDescStr, out epcDescStr))
+                    if(palletGroup.AddTag(tag.EPCData, ref tagDescStr, ref epcDescStr))
                     {
                         ProcessEpc(epcDescStr);
                         RecordObservation(tag.EPCData);
-                        indicatorLight.SetColor((Color)ResourceBlob.ReadInt32(904), ResourceBlob.ReadInt32(908));
+                        indicatorLight.FlashOn((Color)ResourceBlob.ReadInt32(904), ResourceBlob.ReadInt32(908));
                     }
                     else
                     {
@@ -155,7 +155,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 {
                     SetScanState(ScanState.Mismatched);
                     reader.SendCommand(ResourceBlob.ReadInt32(920));
-                    indicatorLight.SetColor((Color)ResourceBlob.ReadInt32(924));
+                    indicatorLight.SetSegmentSolid((Color)ResourceBlob.ReadInt32(924));
                     mainTabs.SelectedIndex = ResourceBlob.ReadInt32(928);
                     return;
                 }
@@ -170,7 +170,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             if(rowIndex.ContainsKey(epc))
             {
                 DataGridViewCell cell = TagGrid.Rows[rowIndex[epc]].Cells[ResourceBlob.ReadInt32(932)];
-                int quantity = palletGroup.GetPalletLineItem(epc).Quantity;
+                int quantity = palletGroup.GetPalletLineItem(epc).Qty;
                 cell.Value = quantity.ToString();
             }
             else
@@ -189,7 +189,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 }
                 if(lineItem != null)
                 {
-                    quantity = lineItem.Quantity;
+                    quantity = lineItem.Qty;
                 }
                 var values = new object[ResourceBlob.ReadInt32(944)];
                 values[ResourceBlob.ReadInt32(948)] = epc;
@@ -220,6 +220,10 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 resetButton.Focus();
             }
         }
+        private void OnFormValidated(Control control, bool isValid, string message)
+        {
+            errorProvider.SetError(control, isValid ? string.Empty : message);
+        }
         private void RecordObservation(EPCEncoding encoding)
         {
             TagObservation observation = new TagObservation(DateTime.Now, encoding, "", ResourceBlob.ReadInt32(968), ResourceBlob.ReadInt32(972), (TagObservation.ObservationType)ResourceBlob.ReadInt32(976));
@@ -231,18 +235,18 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         /// </summary>
         private void RecordObservation(TagObservation observation)
         {
-            observation.Warehouse = Properties.Settings.Default.Warehouse;
-            observation.RunNumber = badgeControl.RunNumber;
-            if(badgeControl.User != null)
+            observation.Warehouse = App.Configuration.Warehouse;
+            observation.RunNumber = badgeControl.CurrentStationNumber;
+            if(badgeControl.CurrentUser != null)
             {
-                observation.UserId = badgeControl.User.EmployeeNumber.ToString();
+                observation.UserId = badgeControl.CurrentUser.EmployeeNumber.ToString();
             }
             coreClient.SendObservation(observation);
         }
         private void OnReaderClosing(object sender, EventArgs e)
         {
             SetScanState(ScanState.Idle);
-            indicatorLight.TurnOff();
+            indicatorLight.SetSegmentOff();
             mainTabs.SelectedIndex = ResourceBlob.ReadInt32(984);
             reader.SetMode(ResourceBlob.ReadInt32(988));
         }

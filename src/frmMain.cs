@@ -94,8 +94,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
             // The logger is set up before assembly information is logged, so that first entry has
             // somewhere to go.
-            CabineLog.InitializeLogger(WarehouseRFIDVerification.Assembly.FullName);
-            WarehouseRFIDVerification.Assembly.LogAssemblyInformation();
+            CabineLog.InitializeLogger(AppConfig.AssemblyInfo.FullName);
+            AppConfig.AssemblyInfo.LogAssemblyInformation();
         }
 
         #endregion
@@ -106,7 +106,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         {
             base.OnLoad(e);
 
-            this.Text = String.Format("{0} - {1}", this.Text, WarehouseRFIDVerification.Assembly.FullName);
+            this.Text = String.Format("{0} - {1}", this.Text, AppConfig.AssemblyInfo.FullName);
 
             // Debug mode logs everything down to Debug; otherwise only Error and above is kept.
             if (Settings.DEBUG_MODE)
@@ -131,7 +131,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
             this.formValidator.Validated(new FormValidator.ControlValidatedDelegate(this.OnFormValidated));
 
-            // The light must be initialized before SetAnimation below, which uses indicatorLight
+            // The light must be initialized before SetSegment below, which uses indicatorLight
             // directly.
             this.InitializeLight();
             this.InitializeRfidReader();
@@ -140,7 +140,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
             // Steady green at high intensity marks the station as started; the second colour is
             // Off.
-            this.indicatorLight.SetAnimation(Tl50UsbDotNet.Tl50UsbDotNet.SegmentAnimation.Steady,
+            this.indicatorLight.SetSegment(Tl50UsbDotNet.Tl50UsbDotNet.SegmentAnimation.Steady,
                                              Tl50UsbDotNet.Tl50UsbDotNet.Color.Green,
                                              Tl50UsbDotNet.Tl50UsbDotNet.Intensity.High,
                                              Tl50UsbDotNet.Tl50UsbDotNet.Speed.Standard,
@@ -181,7 +181,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.badgeControl = BadgeControl.GetDefaultBadgeControl(Settings.BADGE_READER_NAME);
             // The handler is attached before Initialize so any event raised from Initialize is
             // handled.
-            this.badgeControl.BadgeInactivity += new BadgeControl.InactivityDelegate(this.OnBadgeInactivity);
+            this.badgeControl.Inactivity += new BadgeControl.InactivityDelegate(this.OnBadgeInactivity);
 
             this.badgeControl.Initialize();
         }
@@ -196,7 +196,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 this.badgeControl.Destroy();
                 // Removing a new delegate instance works because delegates compare equal by target
                 // and method.
-                this.badgeControl.BadgeInactivity -= new BadgeControl.InactivityDelegate(this.OnBadgeInactivity);
+                this.badgeControl.Inactivity -= new BadgeControl.InactivityDelegate(this.OnBadgeInactivity);
                 this.badgeControl = null;
             }
         }
@@ -267,8 +267,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // Read duration in milliseconds, e.g. a setting of 500 reads for half a second.
             this.reader.ReadForInMilliseconds(ResourceUtils.GetIntAppSetting(Settings.MXE_READ_FOR_MS));
 
-            // True only when Initialize reports Ready; any other state counts as failure.
-            return this.reader.Initialize() == MXeControl.CtrlState.Ready;
+            // True only when Initialize reports Idle; any other state counts as failure.
+            return this.reader.Initialize() == MXeControl.CtrlState.Idle;
         }
         /// <summary>
         ///     Responsible for destroying the <see cref="MXeControl" /> defined by this instance if it's not already null.
@@ -299,7 +299,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.indicatorLight.Initialize();
 
             // Status is read after Initialize, so it reflects the latest attempt.
-            return this.indicatorLight.Status == TL50USBLight.CtrlState.Ready;
+            return this.indicatorLight.Status == TL50USBLight.CtrlState.Running;
         }
         private void OnLightStatusChanged(TL50USBLight sender, TL50USBLight.CtrlState newState)
         {
@@ -321,9 +321,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         }
 
         /// <summary>
-        /// False when there is no reader; otherwise true only while it reports Ready.
+        /// False when there is no reader; otherwise true only while it reports Idle.
         /// </summary>
-        private bool IsCaptureEnabled { get { return (this.reader == null) ? false : this.reader.Status == MXeControl.CtrlState.Ready; } }
+        private bool IsCaptureEnabled { get { return (this.reader == null) ? false : this.reader.Status == MXeControl.CtrlState.Idle; } }
 
         private void OnRfidTagsRead(MXeControl sender, List<RFIDTag> tagsRead)
         {
@@ -337,8 +337,20 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             {
                 // A tag read counts as activity, so the badge inactivity is reset before the tags
                 // are processed.
-                this.badgeControl.ResetBadgeInactivity();
+                this.badgeControl.ActivityOccured();
                 this.ProcessTagReads(tagsRead);
+            }
+        }
+
+        private void OnMXeConnectionChanged(bool connectionStatus)
+        {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new MXeControl.ConnectionStatusChangedDelegate(this.OnMXeConnectionChanged), connectionStatus);
+            }
+            else
+            {
+                this.UpdateReaderStatus();
             }
         }
 

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 
-using NorthernApex;
 using Singletons;
 
 #endregion
@@ -18,7 +17,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         {
             validator.Invoke(
                 LocationTextBox,
-                Config.Location
+                Config.Warehouse
             );
             validator.Invoke(
                 SupervisorRoleTextBox,
@@ -32,27 +31,27 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 ResourceBlob.ReadInt32(2392),
                 ResourceBlob.ReadInt32(2396),
                 ResourceBlob.ReadInt32(2400)
-            ).Add(Config.StartTime);
-            EnableLogCheckBox.Checked    = Config.EnableLog;
+            ).Add(Config.InactivityTimeout);
+            EnableLogCheckBox.Checked    = Config.VerboseLoggingEnabled;
             // FindStringExact returns -1 when the saved port is not listed, which leaves nothing
             // selected.
-            PortComboBox.SelectedIndex   = PortComboBox.FindStringExact(Config.ReaderPort);
+            PortComboBox.SelectedIndex   = PortComboBox.FindStringExact(Config.RG900_SerialNumber);
             validator.Invoke(
                 TimeoutTextBox,
-                Config.Timeout,
-                _readerCtrl.MinTimeout,
-                _readerCtrl.MaxTimeout,
+                Config.RG900_TxPower_dBm,
+                _readerCtrl.MinTxPower_dBm,
+                _readerCtrl.MaxTxPower_dBm,
                 ResourceBlob.ReadInt32(2404),
                 ResourceBlob.ReadInt32(2408) != 0,
                 ResourceBlob.ReadInt32(2412) != 0
             );
             validator.Invoke(
                 RemotePortTextBox,
-                Config.RemotePort
+                Config.SQLDataSource
             );
             validator.Invoke(
                 RemoteHostTextBox,
-                Config.RemoteHost
+                Config.SQLInitialCatalog
             );
             validator.Invoke(
                 OperatorNameTextBox,
@@ -62,8 +61,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             );
             // The flag is mapped through a comparison with a stored value. This mapping and the
             // one in SaveSettings must agree, or a load-and-save round trip would change
-            // AllowRemote.
-            AllowRemoteCheckBox.Checked = (Config.AllowRemote ? 1 : 0) == ResourceBlob.ReadInt32(2420);
+            // SQLIntegratedSecurity.
+            AllowRemoteCheckBox.Checked = (Config.SQLIntegratedSecurity ? 1 : 0) == ResourceBlob.ReadInt32(2420);
 
             // Snapshot the connection string only after every control is filled, so ValidateInputs
             // can detect whether the user changed the connection settings. Moving this line
@@ -218,33 +217,33 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
         private void SaveSettings()
         {
-            Config.Location       = LocationTextBox.Text;
+            Config.Warehouse      = LocationTextBox.Text;
             Config.SupervisorRole = SupervisorRoleTextBox.Text;
 
             // Only the time of day is stored. The date part set in PopulateControls is dropped.
-            Config.StartTime      = datePicker.Value.TimeOfDay;
-            Config.EnableLog      = EnableLogCheckBox.Checked;
-            Config.ReaderPort     = PortComboBox.Text;
+            Config.InactivityTimeout = datePicker.Value.TimeOfDay;
+            Config.VerboseLoggingEnabled = EnableLogCheckBox.Checked;
+            Config.RG900_SerialNumber = PortComboBox.Text;
             // int.Parse throws on empty or non-numeric text, so call this only after
             // ValidateInputs has returned true.
-            Config.Timeout        = int.Parse(TimeoutTextBox.Text);
-            Config.RemotePort     = RemotePortTextBox.Text;
-            Config.RemoteHost     = RemoteHostTextBox.Text;
-            Config.AllowRemote    = (AllowRemoteCheckBox.Checked ? 1 : 0) == ResourceBlob.ReadInt32(2580);
+            Config.RG900_TxPower_dBm = int.Parse(TimeoutTextBox.Text);
+            Config.SQLDataSource  = RemotePortTextBox.Text;
+            Config.SQLInitialCatalog = RemoteHostTextBox.Text;
+            Config.SQLIntegratedSecurity = (AllowRemoteCheckBox.Checked ? 1 : 0) == ResourceBlob.ReadInt32(2580);
             Config.OperatorName   = OperatorNameTextBox.Text;
             // With remote access off, the stored password and role are cleared to empty strings
             // rather than kept.
             if ( AllowRemoteCheckBox.Checked )
             {
-                Config.OperatorPassword = OperatorPasswordTextBox.Text;
-                Config.OperatorRole     = OperatorRoleTextBox.Text;
+                Config.SQLUser     = OperatorPasswordTextBox.Text;
+                Config.SQLPassword = OperatorRoleTextBox.Text;
             }
             else
             {
-                Config.OperatorPassword = "";
-                Config.OperatorRole     = "";
+                Config.SQLUser     = "";
+                Config.SQLPassword = "";
             }
-            Config.Save();
+            Config.Write();
         }
 
         private void SelectParentTab(Button sender)

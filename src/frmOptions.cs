@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.IO.Ports;
 using System.Windows.Forms;
 
-using NorthernApex;
 using NorthernApex.Windows.Forms;
 using NorthernApex.CabineTRACK.AWC;
 using NorthernApex.RFID.ThingMagic;
@@ -38,6 +37,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         internal System.Windows.Forms.TabControl MainTabs;
         internal System.Windows.Forms.TabPage GeneralTab;
         internal System.Windows.Forms.CheckBox EnableLogCheckBox;
+        internal System.Windows.Forms.ImageList LogImageList;
         internal System.Windows.Forms.Label ScanModeLabel;
         internal System.Windows.Forms.Button AddButton;
         internal System.Windows.Forms.Button DeleteButton;
@@ -115,6 +115,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         internal System.Windows.Forms.Label SupervisorRoleLabel;
         internal System.Windows.Forms.TextBox SupervisorRoleTextBox;
 
+        private AppConfig Config { get { return App.Configuration; } }
+
         public frmOptions(MXeControl ReaderCtrl, bool ViewOnly)
         {
             connectionString = string.Empty;
@@ -173,10 +175,10 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 		}
 
 		private void AdminSetButton_Click(object sender, EventArgs e) {
-			if (AdminNameTextBox.Text.Trim() == Static.Configuration.AdminName) {
+			if (AdminNameTextBox.Text.Trim() == App.Configuration.AdminName) {
 				if (AdminCurrentPasswordTextBox.Text == AdminNewPasswordTextBox.Text) {
-					Static.Configuration.AdminPassword = AdminCurrentPasswordTextBox.Text.Trim();
-					Static.Configuration.Save();
+					App.Configuration.AdminPassword = AdminCurrentPasswordTextBox.Text.Trim();
+					App.Configuration.Write();
 					AdminNameTextBox.Text = null;
 					AdminCurrentPasswordTextBox.Text = null;
 					AdminNewPasswordTextBox.Text = null;
@@ -189,10 +191,10 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 		}
 
 		private void SupervisorSetButton_Click(object sender, EventArgs e) {
-			if (SupervisorNameTextBox.Text.Trim() == Static.Configuration.SupervisorName) {
+			if (SupervisorNameTextBox.Text.Trim() == App.Configuration.SupervisorName) {
 				if (SupervisorCurrentPasswordTextBox.Text == SupervisorNewPasswordTextBox.Text) {
-					Static.Configuration.SupervisorPassword = SupervisorCurrentPasswordTextBox.Text.Trim();
-					Static.Configuration.Save();
+					App.Configuration.SupervisorPassword = SupervisorCurrentPasswordTextBox.Text.Trim();
+					App.Configuration.Write();
 					SupervisorNameTextBox.Text = null;
 					SupervisorCurrentPasswordTextBox.Text = null;
 					SupervisorNewPasswordTextBox.Text = null;

@@ -1,0 +1,10 @@
+namespace CabineTrack.Talvonia.WarehouseRFIDVerification
+{
+    public class ModelEnums
+    {
+        public enum Warehouse
+        {
+            E1
+        }
+    }
+}
