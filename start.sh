@@ -13,7 +13,7 @@ if [ ! -d "$run" ]; then
   printf '{ "RG900_SerialNumber": "SIMRG900", "AllowedAdminBadges": "CD987654321" }\n' \
     > "$run/config/CabineTrack/WarehouseRFIDVerification/WarehouseRFIDVerification.json"
 fi
-dotnet build src/WarehouseRFIDVerification.csproj -v q -nologo
+dotnet build src/WarehouseRFIDVerification.csproj -v q -nologo -clp:ErrorsOnly
 export XDG_CONFIG_HOME="$run/config" MXE_FIELD_FILE="$run/field.txt" TL50_PORT=3 \
        CWS_CORE_FOLDER="$run/core" WRV_LOG_FOLDER="$run/log" MONO_IOMAP=all
 if [ -n "${DISPLAY:-}" ]; then

@@ -1,9 +1,10 @@
 // Stand-in for Banner's Tl50UsbDotNet driver of the TL50 USB tower light (not available here).
 // It simulates one light: the light is attached on the COM port whose number the environment
 // variable TL50_PORT holds (absent or empty: no light is attached). Every segment command the light
-// receives is written to the log (segment, animation, colours), so a tester can follow the light.
+// takes is written to its own log, tl50.log (segment, animation, colours), so a tester can follow it.
 // Only the members that src/ calls are here.
 using System;
+using System.IO;
 using NorthernApex.Logger;
 
 namespace Tl50UsbDotNet
@@ -98,8 +99,22 @@ namespace Tl50UsbDotNet
                     light == null || !light.IsOpen ? "not connected" : "bad argument");
                 return Failed;
             }
-            Log.Write(LogLevel.Info, "TL50 light COM{0} segment {1}: {2}", light.port, segment, command);
+            LightLog(string.Format("COM{0} segment {1}: {2}", light.port, segment, command));
             return 0;
+        }
+
+        /// <summary>
+        /// The light's own record of the commands it took: tl50.log in the folder of WRV_LOG_FOLDER, else
+        /// the temp folder. The program's log level does not filter it.
+        /// </summary>
+        private static void LightLog(string text)
+        {
+            string folder = Environment.GetEnvironmentVariable("WRV_LOG_FOLDER");
+            lock (typeof(Tl50UsbDotNet))
+            {
+                File.AppendAllText(Path.Combine(string.IsNullOrEmpty(folder) ? Path.GetTempPath() : folder, "tl50.log"),
+                    DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff ") + text + Environment.NewLine);
+            }
         }
     }
 }

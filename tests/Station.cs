@@ -31,7 +31,7 @@ namespace WarehouseRFIDVerification.Tests
             Environment.SetEnvironmentVariable("MXE_FIELD_FILE", FieldFile);
             Environment.SetEnvironmentVariable("CWS_CORE_FOLDER", CoreFolder);
             Environment.SetEnvironmentVariable("TL50_PORT", "3");
-            string sample = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "sample");
+            string sample = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample");
             foreach (string file in Directory.GetFiles(Path.Combine(sample, "core"), "*", SearchOption.AllDirectories))
             {
                 string target = Path.Combine(CoreFolder, file.Substring(Path.Combine(sample, "core").Length + 1));
