@@ -124,12 +124,13 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         }
 
         /// <summary>
-        /// Login counts as activity; as in ActivityOccured, a LoggedOut state is kept.
+        /// Login leaves the LoggedOut state and counts as activity, so the station becomes Active.
         /// </summary>
         public void LogInUser(CWSUser User, string StationNumber)
         {
             _user = User;
             _stationNumber = StationNumber;
+            mCurrentState = RunState.LoggedIn;
             ActivityOccured();
         }
 

@@ -1020,9 +1020,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
                         if (!_writeTagMgr.ContainsKey(TA.TagDataAsString))
                         {
-                            // A record that HandleTagWriteNewTag refused (already AWC or not AWC)
-                            // is reported on the next pass, when the tag is seen again and its
-                            // status reaches the switch below.
+                            // A record that HandleTagWriteNewTag refused (already AWC, not AWC or
+                            // another item number) is reported on the next pass, when the tag is
+                            // seen again and its status reaches the switch below.
                             bool Handled = HandleTagWriteNewTag(TA);
                             NewRecord = true;
                         }
@@ -1049,6 +1049,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
                                 case WriteTagRecord.TagStatus.AlreadyAWCTag:
                                 case WriteTagRecord.TagStatus.NotAWCTag:
+                                case WriteTagRecord.TagStatus.WrongItemNumber:
                                     _lastTag = null;
                                     OnTagWriteResponse(TagRecord);
                                     break;
@@ -1534,6 +1535,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 ReaderInformationChange?.Invoke(this, _mercuryComm.GetReaderInfo());
 
                 IsIdle = true;
+                SetState(CtrlState.Idle);
                 return;
             }
 
