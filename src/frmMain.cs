@@ -249,6 +249,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 this.reader.RFIDTagsRead += new MXeControl.RFIDTagsReadDelegate(this.OnRfidTagsRead);
             }
 
+            // A reused reader takes the saved reader again, so it follows the options dialog.
+            this.reader.SerialNumber = App.Configuration.RG900_SerialNumber;
+
             // The same antenna setting goes to VerificationWith or With, depending on
             // MXE_USE_ANTENNA_ONE.
             if (ResourceUtils.GetBoolAppSetting(Settings.MXE_USE_ANTENNA_ONE))
