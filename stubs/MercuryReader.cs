@@ -120,6 +120,7 @@ namespace NorthernApex.RFID.ThingMagic
         private const int NoError = 0, ErrInvalidValue = 0x105, ErrNoTagsFound = 0x400, ErrAccessRefused = 0x406, ErrNoReader = 0x7F00;
         private const int AntennaPorts = 4;
         private const int DefaultSearchMs = 200;
+        private const int OpenMs = 200, StartMs = 800;
         private const int TagsPerResponse = 8;
         private const byte AmbientTemperatureC = 35;
         private const RegionCodes SupportedRegion = RegionCodes.NA;
@@ -164,9 +165,13 @@ namespace NorthernApex.RFID.ThingMagic
         private bool Attach(string name, int baudRate, bool byPort)
         {
             Close();
+            // Opening the line and waiting for the reader's answer take time, as on a real serial line;
+            // a reader that answers then needs a moment more to start.
+            Thread.Sleep(OpenMs);
             FieldFile field = FieldFile.Read();
             if (field != null && field.Names(name) && FieldFile.IsPortName(name) == byPort && baudRate > 0)
             {
+                Thread.Sleep(StartMs);
                 _name = field.ReaderName;
                 _tagOpBaudRate = baudRate;
                 Log.Write(LogLevel.Info, "Simulated reader {0} connected at {1} baud.", _name, baudRate);

@@ -26,6 +26,10 @@ namespace WarehouseRFIDVerification.Tests
         static Station()
         {
             Directory.CreateDirectory(Root);
+            AppDomain.CurrentDomain.DomainUnload += (s, e) =>
+            {
+                try { Directory.Delete(Root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+            };
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
             Environment.SetEnvironmentVariable("WRV_LOG_FOLDER", Root);
             Environment.SetEnvironmentVariable("MXE_FIELD_FILE", FieldFile);
