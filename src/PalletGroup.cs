@@ -194,7 +194,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             else
             {
                 TagStatus = ErrorCodeLookUp(wrappedTag.ErrorCode);
-                _BadTags.Add(NewTag.ValueHex, new BadTagLineItem() { TagId = NewTag.ValueHex, ErrorMessage = ErrorCodeLookUp(wrappedTag.ErrorCode) });
+                // A tag the group already holds (error code 1) leaves both lists as they were.
+                if (wrappedTag.ErrorCode != 1)
+                    _BadTags.Add(NewTag.ValueHex, new BadTagLineItem() { TagId = NewTag.ValueHex, ErrorMessage = ErrorCodeLookUp(wrappedTag.ErrorCode) });
             }
 
             return retVal;

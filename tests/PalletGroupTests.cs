@@ -83,13 +83,16 @@ namespace WarehouseRFIDVerification.Tests
             Assert.True(group.IsBadTag("1234ABCD5678"));
 
             Assert.True(Add(group, Sample(0), out status, out item));
-            // A second tag with the same data is turned away as already scanned, and counted as a bad read.
+            // A second read of a tag the group holds is turned away as already scanned, and changes nothing.
             Assert.False(Add(group, Sample(0), out status, out item));
             Assert.Equal("Tag was already scanned", status);
             Assert.Null(item);
+            Assert.False(group.IsBadTag(Sample(0).ValueHex));
+            Assert.False(Add(group, Data("1234ABCD5678"), out status, out item));
+            Assert.Equal("Tag was already scanned", status);
             Assert.Equal(1, group.GetPalletLineItem("12A3456789").Qty);
-            Assert.Equal(2, group.BadTagCount);
-            Assert.Equal(3, group.TotalQty);
+            Assert.Equal(1, group.BadTagCount);
+            Assert.Equal(2, group.TotalQty);
 
             // ValidateTag checks duplicates only when asked to, and the mode after that.
             var seen = new PortalTagData(Sample(0).ValueHex);
