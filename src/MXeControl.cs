@@ -47,9 +47,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         private const int cRFIDSleep = 300;
 
         /// <summary>
-        /// Password used to kill a tag.
+        /// Password used to kill a tag. Not zero: a Gen2 tag ignores a kill with a zero password.
         /// </summary>
-        protected const uint KILL_PASSWORD = 0x00000000;
+        protected const uint KILL_PASSWORD = 0x12345678;
 
         /// <summary>
         /// Kill password as the words written to the reserved memory of a tag.
@@ -1263,13 +1263,14 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     }
                     else
                     {
-                        //Assign the new AWC data.
-                        (NewWriteTagRecord.NewTag as IAWCTag).ItemNumber = (TA.EPCData as IAWCTag).ItemNumber;
-                        (NewWriteTagRecord.NewTag as IAWCTag).ColorCode = (TA.EPCData as IAWCTag).ColorCode;
-                        (NewWriteTagRecord.NewTag as IAWCTag).ConsecutiveNumber = (TA.EPCData as IAWCTag).ConsecutiveNumber;
-                        (NewWriteTagRecord.NewTag as IAWCTag).PlantID = (TA.EPCData as IAWCTag).PlantID;
-                        (NewWriteTagRecord.NewTag as IAWCTag).ProcessCode = (TA.EPCData as IAWCTag).ProcessCode;
-                        (NewWriteTagRecord.NewTag as IAWCTag).QuantityLength = (TA.EPCData as IAWCTag).QuantityLength;
+                        //Assign the new AWC data to the tag's own, whose header is kept.
+                        NewWriteTagRecord = new WriteTagRecord(TA.EPCData, TA.TagData, TA.EPCData);
+                        (NewWriteTagRecord.NewTag as IAWCTag).ItemNumber = (_tagDataToWrite as IAWCTag).ItemNumber;
+                        (NewWriteTagRecord.NewTag as IAWCTag).ColorCode = (_tagDataToWrite as IAWCTag).ColorCode;
+                        (NewWriteTagRecord.NewTag as IAWCTag).ConsecutiveNumber = (_tagDataToWrite as IAWCTag).ConsecutiveNumber;
+                        (NewWriteTagRecord.NewTag as IAWCTag).PlantID = (_tagDataToWrite as IAWCTag).PlantID;
+                        (NewWriteTagRecord.NewTag as IAWCTag).ProcessCode = (_tagDataToWrite as IAWCTag).ProcessCode;
+                        (NewWriteTagRecord.NewTag as IAWCTag).QuantityLength = (_tagDataToWrite as IAWCTag).QuantityLength;
                     }
                 }
 
@@ -1405,6 +1406,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 if (_mercuryComm.KillTag(KILL_PASSWORD, TagKillFilter) == false)
                 {
                     ErrorTxt = Formatter.Format("Error setting AntennaPower:{0};", _mercuryComm.GetLastErrorCode());
+                    _mercuryComm.SetTransmitPower((ushort)(_txPower_dBm * 100));
                     return false;
                 }
                 var Error = _mercuryComm.SetTransmitPower((ushort)(_txPower_dBm * 100));

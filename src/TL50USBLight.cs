@@ -202,7 +202,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             mCurrentSColor1 = color;
             _ = mFrameRateResetEvent.Set();
 
-            // This timer turns the light off once the on time has elapsed.
+            // This timer turns the light off once the on time has elapsed. An earlier flash's timer
+            // is dropped, so it cannot turn the light off before this on time.
+            mGeneralTimer?.Dispose();
             mGeneralTimer = new Timer(cbTimer, null, OnTime, Timeout.Infinite);
         }
 
@@ -246,6 +248,12 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                         // Only process the pending command when one of the handles was signaled.
                         if (waitResult < WaitEvents.Length)
                         {
+                            // The event is manual-reset. Without this reset it would stay
+                            // signalled, and every later WaitAny would return at once and resend
+                            // the same command. It is reset before the command is read, so a
+                            // command given while this one is sent signals it again.
+                            _ = mFrameRateResetEvent.Reset();
+
                             switch (mNextEvent)
                             {
                                 case CtrlEventId.SetSegmentOff:
@@ -267,11 +275,6 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                                     _ = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimationSolid(mLight, 0, (int)mCurrentSColor1);
                                     break;
                             }
-
-                            // The event is manual-reset. Without this reset it would stay
-                            // signalled, and every later WaitAny would return at once and resend
-                            // the same command.
-                            _ = mFrameRateResetEvent.Reset();
                         }
                     }
 
@@ -279,8 +282,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 }
                 catch (Exception ex)
                 {
-                    // An exception does not clear isConnected, so the next pass goes back to
-                    // waiting for commands instead of reconnecting.
+                    // A failed driver call clears isConnected, so the next pass reconnects.
+                    isConnected = false;
                     SetState(CtrlState.Faulted);
 
                     LogMgr.Log(LogLevel.ERROR, "Exception: {0}", ex.Message);
@@ -349,6 +352,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 Thread.Sleep(5000);
                 return;
             }
+
+            SetState(CtrlState.Running);
         }
 
         /// <summary>

@@ -292,8 +292,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 		private void EnsureVisibleOnScreen()
 		{
 			Point savedLocation = App.Configuration.Location;
-			// An empty point counts as no saved position, so the form keeps its default location.
-			if ( !savedLocation.IsEmpty )
+			// An empty point, or one on no attached screen, counts as no saved position, so the form
+			// keeps its default location.
+			if ( !savedLocation.IsEmpty && Screen.FromPoint( savedLocation ).WorkingArea.Contains( savedLocation ) )
 			{
 				Location = App.Configuration.Location;
 			}

@@ -15,7 +15,7 @@
 // at bit 32. This reader reports the TID as the identity (RFIDTag.TagData is the TID unless ReadTagMultiple
 // reads another bank), so a mask of the TID bytes at bit 32 selects that tag.
 // Error codes of GetLastErrorCode: 0 none, 0x105 value out of range / unsupported, 0x400 no tags found,
-// 0x406 memory access refused (wrong kill password, read-only bank), 0x7F00 no reader attached.
+// 0x406 memory access refused (wrong or zero kill password, read-only bank), 0x7F00 no reader attached.
 
 using System;
 using System.Collections.Generic;
@@ -386,7 +386,7 @@ namespace NorthernApex.RFID.ThingMagic
             }
         }
 
-        /// <summary>Kills every selected tag whose kill password matches: it leaves the field file.</summary>
+        /// <summary>Kills every selected tag whose kill password matches and is not zero (a Gen2 tag ignores a kill with a zero password): it leaves the field file.</summary>
         public bool KillTag(uint killPassword, SelectFilter filter)
         {
             lock (FieldFile.Sync)
@@ -398,7 +398,7 @@ namespace NorthernApex.RFID.ThingMagic
                 foreach (FieldTag tag in selected)
                 {
                     ushort[] reserved = Reserved(FieldFile.Hex(tag.Tid));
-                    if (((uint)reserved[0] << 16 | reserved[1]) != killPassword) return Done(ErrAccessRefused);
+                    if (killPassword == 0 || ((uint)reserved[0] << 16 | reserved[1]) != killPassword) return Done(ErrAccessRefused);
                 }
                 field.Remove(selected);
                 field.Save();

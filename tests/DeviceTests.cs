@@ -41,14 +41,11 @@ namespace WarehouseRFIDVerification.Tests
         private static string NthCommand(int fromLine, int count)
         {
             Assert.True(Station.PumpUntil(() => LightCommands(fromLine).Length >= count, 5000), "the light got no command " + count);
-            // The light holds one command, and its worker clears the signal just after sending: give it
-            // that moment before the next command.
-            System.Threading.Thread.Sleep(50);
             return LightCommands(fromLine)[count - 1];
         }
 
         [Fact]
-        public void Light_ConnectsByScanning_AndShowsEachCommand_AndTheFlashGoesOffAfterItsTime()
+        public void Light_ConnectsByScanning_AndShowsEachCommand_AndTheLatestFlashGoesOffAfterItsTime()
         {
             int from = LogLines().Length - 1;
             var connections = new ConcurrentQueue<bool>();
@@ -61,24 +58,36 @@ namespace WarehouseRFIDVerification.Tests
                 Assert.True(light.IsConnected);
                 Assert.Equal(3, light.ComPortNumber);
                 Assert.Equal("Off", NthCommand(from, 1));
+                Assert.True(Station.PumpUntil(() => light.Status == TL50USBLight.CtrlState.Running, 2000));
 
                 light.SetSegment(Light.SegmentAnimation.Steady, Light.Color.Green, Light.Intensity.High, Light.Speed.Standard,
                     Light.FlashPattern.Normal, Light.Color.Off, Light.Intensity.Low, Light.RotationalDirection.Clockwise);
                 Assert.Equal("Steady Green High, second colour Off Low, speed Standard, pattern Normal, Clockwise", NthCommand(from, 2));
 
-                light.SetSegmentSolid(Light.Color.Red);
+                // A command given while the light still takes the one before comes after it; holding the
+                // simulated light's log lock keeps the worker inside that send.
+                lock (typeof(Light))
+                {
+                    light.SetSegmentSolid(Light.Color.Red);
+                    System.Threading.Thread.Sleep(300);
+                    light.SetSegmentSolid(Light.Color.Blue);
+                }
                 Assert.Equal("Solid Red", NthCommand(from, 3));
+                Assert.Equal("Solid Blue", NthCommand(from, 4));
 
+                // A second flash within the first one's time keeps the light on for its own time.
+                light.FlashOn(Light.Color.Yellow, 300);
+                Assert.Equal("Solid Yellow", NthCommand(from, 5));
                 DateTime flashed = DateTime.Now;
-                light.FlashOn(Light.Color.Yellow, 600);
-                Assert.Equal("Solid Yellow", NthCommand(from, 4));
-                Assert.Equal("Off", NthCommand(from, 5));
-                Assert.True(DateTime.Now - flashed >= TimeSpan.FromMilliseconds(550));
+                light.FlashOn(Light.Color.Red, 900);
+                Assert.Equal("Solid Red", NthCommand(from, 6));
+                Assert.Equal("Off", NthCommand(from, 7));
+                Assert.True(DateTime.Now - flashed >= TimeSpan.FromMilliseconds(850));
 
                 light.SetSegmentSolid(Light.Color.Green);
-                Assert.Equal("Solid Green", NthCommand(from, 6));
+                Assert.Equal("Solid Green", NthCommand(from, 8));
                 light.SetSegmentOff();
-                Assert.Equal("Off", NthCommand(from, 7));
+                Assert.Equal("Off", NthCommand(from, 9));
             }
             finally
             {
@@ -88,7 +97,7 @@ namespace WarehouseRFIDVerification.Tests
         }
 
         [Fact]
-        public void Light_ConnectsOnItsKnownPort_AndIsAbsentWhenNoPortIsSet()
+        public void Light_ConnectsOnItsKnownPort_ReconnectsAfterAFailedCall_AndIsAbsentWhenNoPortIsSet()
         {
             var connections = new ConcurrentQueue<bool>();
             TL50USBLight light = TL50USBLight.GetDefaultTL50USBLight();
@@ -98,9 +107,18 @@ namespace WarehouseRFIDVerification.Tests
             try
             {
                 Assert.True(Station.PumpUntil(() => light.IsConnected, 5000));
+
+                // A driver call that throws (here the simulated light's log cannot be written) drops the
+                // connection, and the light is connected again once calls work.
+                Environment.SetEnvironmentVariable("WRV_LOG_FOLDER", Path.Combine(Station.Root, "missing"));
+                light.SetSegmentSolid(Light.Color.Red);
+                Assert.True(Station.PumpUntil(() => !light.IsConnected, 5000));
+                Environment.SetEnvironmentVariable("WRV_LOG_FOLDER", Station.Root);
+                Assert.True(Station.PumpUntil(() => light.IsConnected && light.Status == TL50USBLight.CtrlState.Running, 5000));
             }
             finally
             {
+                Environment.SetEnvironmentVariable("WRV_LOG_FOLDER", Station.Root);
                 light.Destroy();
             }
 

@@ -141,7 +141,7 @@ namespace WarehouseRFIDVerification.Tests
         }
 
         [Fact]
-        public void ReWriteTag_KeepsTheTagsOwnFields_AndRefusesATagWithoutAwcData()
+        public void ReWriteTag_WritesTheNewDataUnderTheTagsOwnHeader_AndRefusesATagWithoutAwcData()
         {
             // Sample tag 5: item 12A3456789, consecutive number 3, tag mode 00.
             string notShipping = Station.SampleTags[4];
@@ -149,13 +149,13 @@ namespace WarehouseRFIDVerification.Tests
             Start(notShipping);
             var responses = WriteResponses();
 
-            // Rewritten with shipping-mode data of the same item: only the mode changes.
+            // Rewritten with shipping-mode data of the same item, number 1: the number changes, the mode stays.
             reader.StartReWriteTag(8000, Awc(Station.SampleTags[0]));
             Assert.Equal(Record.TagStatus.Verified, Next(responses).Status);
             var now = new AWCEncoding(FieldTags()[tid5]);
-            Assert.True(TagMode.IsShippingWrite(now.TagMode));
+            Assert.False(TagMode.IsShippingWrite(now.TagMode));
             Assert.Equal("12A3456789", now.ItemNumber);
-            Assert.Equal(3, now.ConsecutiveNumber);
+            Assert.Equal(1, now.ConsecutiveNumber);
 
             Station.Field(Tid6 + " " + Blank);
             reader.ClearWriteTagBuffer();
