@@ -232,7 +232,7 @@ namespace WarehouseRFIDVerification.Tests
             {
                 badge.LogInUser(new CWSUser { EmployeeNumber = 1001, EmployeeName = "Ada Operator" }, "LP-0042");
                 badge.LogOutUser();
-                // The next operator signs in (frmMain.2.cs:309 after the reset's LogOutUser, frmMain.3.cs:76).
+                // The next operator signs in (frmMain.StatusAndMenu.cs:309 after the reset's LogOutUser, frmMain.PalletScan.cs:76).
                 badge.LogInUser(new CWSUser { EmployeeNumber = 1002, EmployeeName = "Bo Supervisor" }, "LP-0043");
                 Assert.True(badge.IsActive);
                 Age(badge);

@@ -184,7 +184,7 @@ namespace WarehouseRFIDVerification.Tests
             Assert.Equal("12345.678", badges.CurrentStationNumber);
         }
 
-        // JOBS.md 5 (stops at the grid row: frmMain.3.cs ProcessEpc, new object[ResourceBlob.ReadInt32(944)])
+        // JOBS.md 5 (stops at the grid row: frmMain.PalletScan.cs ProcessEpc, new object[ResourceBlob.ReadInt32(944)])
         [Fact]
         public void PalletScanTakesEachTagThroughTheSessionAndThePalletGroup()
         {

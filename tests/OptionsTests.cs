@@ -16,7 +16,7 @@ namespace WarehouseRFIDVerification.Tests
 {
     /// <summary>
     /// The options dialog (JOBS.md 13-17) driven as an admin drives it, and the main window applying the
-    /// settings after it (JOBS.md 9). PopulateControls stops at the picker's date (frmOptions.2.cs:30, a
+    /// settings after it (JOBS.md 9). PopulateControls stops at the picker's date (frmOptions.Settings.cs:30, a
     /// date of year 0 from the hidden value blob): the exception reaches Application.ThreadException, the
     /// dialog stays open with what OnLoad filled before the stop, and these tests go on from there.
     /// </summary>
@@ -168,7 +168,7 @@ namespace WarehouseRFIDVerification.Tests
         }
 
         // JOBS 15: no SQL Server answers here, so the test shows the error message. The connect timeout
-        // is the hidden 0 (frmOptions.3.cs:231: wait for ever), under which a TCP data source, even a
+        // is the hidden 0 (frmOptions.ControlEvents.cs:231: wait for ever), under which a TCP data source, even a
         // closed loopback port, blocks Open; a named-pipe data source on the loopback address is refused
         // at once without contacting anything.
         [Fact]
@@ -224,7 +224,7 @@ namespace WarehouseRFIDVerification.Tests
         }
 
         // JOBS 17: the + and - buttons step the time; at the wrap boundaries the stepped value (the hidden
-        // step of frmOptions.3.cs:159/179) does not pass the limit, so the value stays there.
+        // step of frmOptions.ControlEvents.cs:159/179) does not pass the limit, so the value stays there.
         [Fact]
         public void TimeStep_AtTheWrapBoundaries_StaysWithinThePicker()
         {
