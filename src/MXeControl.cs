@@ -2168,7 +2168,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     if (SerializedTID == null || SerializedTID.Count == 0)
                         return null;
 
-                    return ArrayEx.AsString(SerializedTID.ToArray(), Resources.CREATE_LANE_TABLE_BUF1, "");
+                    return ArrayEx.AsString(SerializedTID.ToArray(), Resources.TID_WORD_FORMAT, "");
                 }
             }
 
@@ -2181,7 +2181,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     {
                         TagTxt = string.Format("EPC={0}, Antenna={1}, RSSI={2}", EPCTag, Antenna, RSSI);
                         if (SerializedTID != null)
-                            TagTxt = string.Concat(TagTxt, ", TID=[", ArrayEx.AsString(SerializedTID.ToArray(), Resources.CREATE_LANE_TABLE_BUF1, ""), "]");
+                            TagTxt = string.Concat(TagTxt, ", TID=[", ArrayEx.AsString(SerializedTID.ToArray(), Resources.TID_WORD_FORMAT, ""), "]");
                     }
                     else
                     {
@@ -2375,7 +2375,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     if (_tid == null || _tid.Length == 0)
                         return null;
 
-                    return ArrayEx.AsString(_tid, Resources.CREATE_LANE_TABLE_BUF1, "");
+                    return ArrayEx.AsString(_tid, Resources.TID_WORD_FORMAT, "");
                 }
             }
 
@@ -2570,7 +2570,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 }
                 catch (Exception ex)
                 {
-                    Log.Write(LogLevel.ERROR, Formatter.Format(Resources.CREATE_COMM_INTERFACE_BUF, ex));
+                    Log.Write(LogLevel.ERROR, Formatter.Format(Resources.UPSERT_TAG_RECORD_FAILED, ex));
                 }
             }
 

@@ -8,8 +8,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification.Properties
         /// <summary>
         /// Format of one TID word; the words joined give the TID text that RFIDTag.TagDataAsString gives.
         /// </summary>
-        internal const string CREATE_LANE_TABLE_BUF1 = "{0:X4}";
-        internal const string CREATE_COMM_INTERFACE_BUF = "UpsertTagRecord has failed e={0}";
+        internal const string TID_WORD_FORMAT = "{0:X4}";
+        internal const string UPSERT_TAG_RECORD_FAILED = "UpsertTagRecord has failed e={0}";
         internal const string NOT_CONNECTED = "Error, reader not connected";
 
         internal const string frmMain_CCC_ConnectionStatusChanged_ = "CCC ConnectionStatusChanged: ";
