@@ -696,8 +696,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     if (ShutdownWaitEvent.WaitOne(0, false))
                     {
                         Shutdown = true;
-                        bool R1 = _writeTagEvent.Reset();
-                        bool R2 = _pollReaderEvent.Reset();
+                        _writeTagEvent.Reset();
+                        _pollReaderEvent.Reset();
                     }
                     else if (!IsConnected)
                     {
@@ -722,7 +722,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                         {
                             //Write the tag.
                             case 2:
-                                bool W1 = ProcessTagWrite();
+                                ProcessTagWrite();
                                 break;
 
                             //Recode the tags.
@@ -764,7 +764,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                                     SetState(CtrlState.Faulted);
 
                                     //Land Here if the reader has lost connection via the USB dongle
-                                    int C1 = CloseConnection();
+                                    CloseConnection();
                                 }
                                 break;
 
@@ -801,11 +801,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     // Gen2 settings are sent again on every start, so changes to TxPower, Antenna,
                     // Gen2Session or Gen2Target take effect at the next start and not in between.
                     // The timer period is Timeout.Infinite, so it fires at most once per start.
-                    bool R1 = ConfigureRfidGen2Parameters();
+                    ConfigureRfidGen2Parameters();
                     _pollReaderEvent.Set();
                     IsIdle = false;
                     SetState(CtrlState.Initializing);
-                    bool R2 = _processTimer.Change(_processTimeOut_ms, Timeout.Infinite);
+                    _processTimer.Change(_processTimeOut_ms, Timeout.Infinite);
                     break;
 
                 //Retrieve one tag read.
@@ -818,8 +818,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
                 //Stop Reading Tags
                 case CtrlEventId.ReadTagStop:
-                    bool R3 = _processTimer.Change(Timeout.Infinite, Timeout.Infinite);
-                    bool R4 = _pollReaderEvent.Reset();
+                    _processTimer.Change(Timeout.Infinite, Timeout.Infinite);
+                    _pollReaderEvent.Reset();
                     SetState(CtrlState.Idle);
                     IsIdle = true;
                     // The stop events are auto-reset, and each signal releases one
@@ -838,9 +838,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     _tagRewrite = NextEvent.EventId == CtrlEventId.ReWriteTagStart;
                     IsIdle = false;
                     SetState(CtrlState.Initializing);
-                    bool W1 = ConfigureRfidGen2Parameters();
+                    ConfigureRfidGen2Parameters();
                     _writeTagEvent.Set();
-                    bool W2 = _processTimer.Change(_processTimeOut_ms, Timeout.Infinite);
+                    _processTimer.Change(_processTimeOut_ms, Timeout.Infinite);
                     break;
 
                 //Start Recoding Tags
@@ -848,9 +848,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     _recodeTagReq = NextEvent.Data as RecodeTagRequest;
                     IsIdle = false;
                     SetState(CtrlState.Initializing);
-                    bool RC1 = ConfigureRfidGen2Parameters();
+                    ConfigureRfidGen2Parameters();
                     _recodeTagEvent.Set();
-                    bool RC2 = _processTimer.Change(_processTimeOut_ms, Timeout.Infinite);
+                    _processTimer.Change(_processTimeOut_ms, Timeout.Infinite);
                     break;
 
                 //Report the reader information.
@@ -863,9 +863,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     _tagToKill = NextEvent.Data as RFIDTag;
                     IsIdle = false;
                     SetState(CtrlState.Initializing);
-                    bool K1 = ConfigureRfidGen2Parameters();
-                    bool K2 = _killTagEvent.Set();
-                    bool K3 = _processTimer.Change(_processTimeOut_ms, Timeout.Infinite);
+                    ConfigureRfidGen2Parameters();
+                    _killTagEvent.Set();
+                    _processTimer.Change(_processTimeOut_ms, Timeout.Infinite);
                     break;
 
                 // StopKillTag is only queued here and is handled in the same drain after this
@@ -891,9 +891,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 case CtrlEventId.RecodeTagStop:
                 case CtrlEventId.FinishRecodeStop:
                     //Stop all processes
-                    bool S1 = _processTimer.Change(Timeout.Infinite, Timeout.Infinite);
-                    bool S2 = _writeTagEvent.Reset();
-                    bool T2 = _recodeTagEvent.Reset();
+                    _processTimer.Change(Timeout.Infinite, Timeout.Infinite);
+                    _writeTagEvent.Reset();
+                    _recodeTagEvent.Reset();
                     _finishRecodeTagEvent.Reset();
 
                     //Tags may still be polled when this is called.
@@ -912,13 +912,13 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
                     // Shared by the write, rewrite, recode and finish-recode stops, so any of them
                     // releases StopWriteTagWithWait.
-                    bool S3 = _writeTagStopped.Set();
+                    _writeTagStopped.Set();
                     break;
 
                 case CtrlEventId.KillTagStop:
                     //Stop all processes
-                    bool S10 = _processTimer.Change(Timeout.Infinite, Timeout.Infinite);
-                    bool S12 = _killTagEvent.Reset();
+                    _processTimer.Change(Timeout.Infinite, Timeout.Infinite);
+                    _killTagEvent.Reset();
 
                     //Tags may still be polled when this is called.
                     if (!_pollReaderEvent.WaitOne(0, false))
@@ -930,7 +930,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     {
                         SetState(CtrlState.Idle);
                     }
-                    bool S13 = _killTagStopped.Set();
+                    _killTagStopped.Set();
                     break;
 
                 // The timer thread only enqueues this event, so these resets run on the worker
@@ -938,9 +938,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 case CtrlEventId.ProcessTimeout:
                     //Stop all processes
                     IsIdle = true;
-                    bool S4 = _pollReaderEvent.Reset();
-                    bool S5 = _writeTagEvent.Reset();
-                    bool S6 = _recodeTagEvent.Reset();
+                    _pollReaderEvent.Reset();
+                    _writeTagEvent.Reset();
+                    _recodeTagEvent.Reset();
                     SetState(CtrlState.Idle);
                     RFIDProcessTimeoutDelegate PT = RFIDProcessTimeout;
                     if (PT != null)
@@ -1023,7 +1023,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                             // A record that HandleTagWriteNewTag refused (already AWC, not AWC or
                             // another item number) is reported on the next pass, when the tag is
                             // seen again and its status reaches the switch below.
-                            bool Handled = HandleTagWriteNewTag(TA);
+                            HandleTagWriteNewTag(TA);
                             NewRecord = true;
                         }
 
@@ -1079,7 +1079,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                                     }
                                     else
                                     {
-                                        bool V1 = _writeTagEvent.Reset();
+                                        _writeTagEvent.Reset();
                                         TagRecord.Status = WriteTagRecord.TagStatus.Verified;
                                         TagRecord.ErrorCode = WriteTagRecord.TagError.Success;
                                         _lastTag = null;
@@ -1206,8 +1206,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             if (TWR != null)
                 TWR(this, TagRec);
 
-            bool S1 = _writeTagEvent.Reset();
-            bool S2 = _processTimer.Change(Timeout.Infinite, Timeout.Infinite);
+            _writeTagEvent.Reset();
+            _processTimer.Change(Timeout.Infinite, Timeout.Infinite);
             SetState(CtrlState.Idle);
         }
 
@@ -1328,7 +1328,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             bool retval = false;
             try
             {
-                bool Cleared = _mercuryComm.ClearTagBuffer();
+                _mercuryComm.ClearTagBuffer();
                 // The select mask starts at bit 32 and is TID.Length * 8 bits long, so only a tag
                 // matching every byte is written; a 12-byte TID gives a 96-bit mask. Any
                 // exception, including one from a null TID, returns false and so counts as a write
@@ -1402,14 +1402,14 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
                 // Power goes to the reader maximum for the kill and back to _txPower_dBm after it.
                 // Values are sent in hundredths of a dBm, so 30 dBm is sent as 3000.
-                var MidError = _mercuryComm.SetTransmitPower((ushort)(_mercuryComm.RFTransmitPowerRange_Maximum * 100));
+                _mercuryComm.SetTransmitPower((ushort)(_mercuryComm.RFTransmitPowerRange_Maximum * 100));
                 if (_mercuryComm.KillTag(KILL_PASSWORD, TagKillFilter) == false)
                 {
                     ErrorTxt = Formatter.Format("Error setting AntennaPower:{0};", _mercuryComm.GetLastErrorCode());
                     _mercuryComm.SetTransmitPower((ushort)(_txPower_dBm * 100));
                     return false;
                 }
-                var Error = _mercuryComm.SetTransmitPower((ushort)(_txPower_dBm * 100));
+                _mercuryComm.SetTransmitPower((ushort)(_txPower_dBm * 100));
 
                 // Reports the data as read before the kill, since a killed tag no longer answers.
                 TagKilled = LastTag.EPCData;
@@ -1521,7 +1521,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             //Set the baud rate when another one has been found.
             if (BaudRate != 115200)
             {
-                bool NewBaudRateSet = _mercuryComm.SetTagOpBaudRate(115200);
+                _mercuryComm.SetTagOpBaudRate(115200);
             }
 
             // ConnectionStatusChanged has already fired true inside the ConnectBy method.
@@ -1542,7 +1542,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             }
 
             // Closing lets the next pass start over from TryToConnect.
-            int C1 = CloseConnection();
+            CloseConnection();
         }
 
         /// <summary>
@@ -1658,7 +1658,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // Each step runs only if the previous one succeeded, and the first failure makes
             // TryToConnect close the connection and retry. The region applied is the one the
             // reader reports.
-            retval = _mercuryComm.SetCurrentTagProtocol((ushort)0x0005);
+            retval = _mercuryComm.SetCurrentTagProtocol((ushort)ProtocolValue.Gen2);
 
             if (retval == true)
             {
@@ -2270,7 +2270,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             public WriteTagRecord(EPCEncoding OriginalTag, UInt16[] TagTID)
             {
                 _originalTag = OriginalTag.Clone();
-                _tid = NorthernApex.Utility.ArrayEx.Clone(TagTID);
+                _tid = ArrayEx.Clone(TagTID);
                 _newTag = null;
                 _firstSeen = DateTime.Now;
                 _lastSeen = DateTime.Now;
@@ -2280,7 +2280,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             public WriteTagRecord(EPCEncoding OriginalTag, UInt16[] TagTID, EPCEncoding NewTag)
             {
                 _originalTag = OriginalTag.Clone();
-                _tid = NorthernApex.Utility.ArrayEx.Clone(TagTID);
+                _tid = ArrayEx.Clone(TagTID);
                 _newTag = NewTag.Clone();
                 _firstSeen = DateTime.Now;
                 _lastSeen = DateTime.Now;

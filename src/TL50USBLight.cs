@@ -34,7 +34,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         /// </summary>
         protected const int MAX_WAKEUP_INTERVAL_MS = 60 * 1000;
 
-        protected const int DEFAULT_WAKEUP_INTERVAL_MS = (int)MAX_WAKEUP_INTERVAL_MS;
+        protected const int DEFAULT_WAKEUP_INTERVAL_MS = MAX_WAKEUP_INTERVAL_MS;
 
         /// <summary>
         /// mWakupInterval is the current wakeup interval being used.
@@ -61,7 +61,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             ComPortNumber = 0;
 
             // Starts unsignalled, so nothing is sent until a command is given.
-            mFrameRateResetEvent = new ManualResetEvent(false);
+            mCommandEvent = new ManualResetEvent(false);
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             mCurrentSColor1 = color;
 
             // force a process of the command.
-            _ = mFrameRateResetEvent.Set();
+            _ = mCommandEvent.Set();
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         public void SetSegmentOff()
         {
             mNextEvent = CtrlEventId.SetSegmentOff;
-            _ = mFrameRateResetEvent.Set();
+            _ = mCommandEvent.Set();
         }
 
 
@@ -186,7 +186,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             mCurrentSIntensity2 = intensity2;
             mCurrentDirection = direction;
 
-            _ = mFrameRateResetEvent.Set();
+            _ = mCommandEvent.Set();
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         {
             mNextEvent = CtrlEventId.FlashOn;
             mCurrentSColor1 = color;
-            _ = mFrameRateResetEvent.Set();
+            _ = mCommandEvent.Set();
 
             // This timer turns the light off once the on time has elapsed. An earlier flash's timer
             // is dropped, so it cannot turn the light off before this on time.
@@ -218,7 +218,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             WaitHandle[] WaitEvents = new WaitHandle[]
             {
                 ShutdownHandle,
-                mFrameRateResetEvent
+                mCommandEvent
             };
             bool ExitCondition = false;
             int waitResult;
@@ -252,27 +252,27 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                             // signalled, and every later WaitAny would return at once and resend
                             // the same command. It is reset before the command is read, so a
                             // command given while this one is sent signals it again.
-                            _ = mFrameRateResetEvent.Reset();
+                            _ = mCommandEvent.Reset();
 
                             switch (mNextEvent)
                             {
                                 case CtrlEventId.SetSegmentOff:
                                     // Segment 0 with no colour turns the light off.
-                                    _ = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimationSolid(mLight, 0);
+                                    _ = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimationSolid(mLight, LightSegment);
                                     break;
 
                                 case CtrlEventId.SetSegmentSolid:
-                                    _ = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimationSolid(mLight, 0, (int)mCurrentSColor1);
+                                    _ = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimationSolid(mLight, LightSegment, (int)mCurrentSColor1);
                                     break;
                                 case CtrlEventId.SetSegment:
-                                    _ = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimation(mLight, 0,
+                                    _ = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimation(mLight, LightSegment,
                                         mCurrentSAnimation, mCurrentSColor1, mCurrentSIntensity1, mCurrentSpeed,
                                         mCurrentFlashPattern, mCurrentSColor2, mCurrentSIntensity2, mCurrentDirection);
                                     break;
                                 // This sends the same command as SetSegmentSolid. The turn-off
                                 // comes later from cbTimer.
                                 case CtrlEventId.FlashOn:
-                                    _ = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimationSolid(mLight, 0, (int)mCurrentSColor1);
+                                    _ = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimationSolid(mLight, LightSegment, (int)mCurrentSColor1);
                                     break;
                             }
                         }
@@ -392,7 +392,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 // Turning segment 0 off doubles as a probe: a return of 0 means the light
                 // answered. It also leaves the light dark after every reconnect until the next
                 // command is processed.
-                commReturnValue = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimationSolid(mLight, 0);
+                commReturnValue = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimationSolid(mLight, LightSegment);
                 LogMgr.Log(LogLevel.INFO, string.Format("connect_retcode", commReturnValue));
 
                 isConnected = commReturnValue == 0;
@@ -434,7 +434,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             if (comPortNumber > 0)
             {
                 Thread.Sleep(1000);
-                int commReturnValue = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimationSolid(mLight, 0);
+                int commReturnValue = Tl50UsbDotNet.Tl50UsbDotNet.SetSegmentAnimationSolid(mLight, LightSegment);
                 LogMgr.Log(LogLevel.INFO, string.Format("connect_retcode", commReturnValue));
 
                 isConnected = commReturnValue == 0;
@@ -475,7 +475,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         private void cbTimer(object state)
         {
             mNextEvent = CtrlEventId.SetSegmentOff;
-            _ = mFrameRateResetEvent.Set();
+            _ = mCommandEvent.Set();
         }
 
         /// <summary>
@@ -571,12 +571,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         protected BlockingQueue<CtrlEvent> _commandQueue;
         protected CtrlState _currentState;
         /// <summary>
-        /// 0 is SetSegmentOff, the first enum member, so an unset pending command turns the light
-        /// off.
+        /// An unset pending command turns the light off.
         /// </summary>
-        private CtrlEventId mNextEvent = 0;
+        private CtrlEventId mNextEvent = CtrlEventId.SetSegmentOff;
 
-        private ManualResetEvent mFrameRateResetEvent;
+        private ManualResetEvent mCommandEvent;
         private Timer mGeneralTimer = null;
         private int mCommPortNumber;
     }
