@@ -58,7 +58,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
 		#region ==================== PRIVATE ====================
 
-		private static string _appFilePath = null;
+		private static string _dataFolder = null;
 
 		/// <summary>
 		/// Computed on first call and cached. Only the path is built; nothing here creates the
@@ -66,13 +66,13 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 		/// </summary>
 		internal static string GetDataFolder()
 		{
-			if (_appFilePath == null)
+			if (_dataFolder == null)
 			{
-				_appFilePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-				_appFilePath = Path.Combine(_appFilePath, string.Concat(Application.CompanyName, StringTable.ReadString(804)));
-				_appFilePath = Path.Combine(_appFilePath, string.Concat(Application.ProductName, StringTable.ReadString(804)));
+				_dataFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+				_dataFolder = Path.Combine(_dataFolder, string.Concat(Application.CompanyName, StringTable.ReadString(804)));
+				_dataFolder = Path.Combine(_dataFolder, string.Concat(Application.ProductName, StringTable.ReadString(804)));
 			}
-			return _appFilePath;
+			return _dataFolder;
 		}
 
 		internal static string GetConnectionString()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using NorthernApex.Logger;
 
@@ -29,18 +28,6 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
             static AssemblyInfo()
             {
-                _Title = null;
-
-                _Description = null;
-
-                _Copyright = null;
-
-                _CompanyName = null;
-
-                _Trademark = null;
-
-                _Product = null;
-
                 MainExecutingAssembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
             }
 
@@ -260,7 +247,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             /// <returns></returns>
             private static object GetAssemblyAttribute(Type type)
             {
-                object[] attributes = MainExecutingAssembly.GetCustomAttributes(type, true).ToArray();
+                object[] attributes = MainExecutingAssembly.GetCustomAttributes(type, true);
 
                 if (attributes.Length == 0)
                     return null;

@@ -203,7 +203,6 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 int iMilliSeconds = 0;
                 try
                 {
-                    iMilliSeconds = 0;
                     // With no timeout this returns 0, so WaitAny returns at once and the loop is
                     // paced by the 10 ms TerminateEvent wait.
                     if (mActivityTimeout != TimeSpan.MinValue)
@@ -339,12 +338,12 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 				}
 				while (!terminate);
 			}
-			catch (Exception exception1)
+			catch (Exception exception)
 			{
-				LogMessage.LogError("Innerest loop: {0}", exception1.ToString());
+				LogMessage.LogError("Innerest loop: {0}", exception.ToString());
 			}
 		}
 
-		#endregion Properties
+		#endregion PROTECTED / INTERNAL
 	}
 }

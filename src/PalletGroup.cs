@@ -44,8 +44,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
                 if(_PalletItems != null)
                 {
-                    foreach (PalletLineItem _Item in _PalletItems.Values)
-                        retVal += _Item.Qty;
+                    foreach (PalletLineItem item in _PalletItems.Values)
+                        retVal += item.Qty;
                 }
 
                 return retVal;
@@ -69,21 +69,17 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
         public bool ContainsTag(string TagIdStr)
         {
-            bool retVal = _GoodTags.Contains(TagIdStr) || _BadTags.ContainsKey(TagIdStr);
-
-            return retVal;
+            return _GoodTags.Contains(TagIdStr) || _BadTags.ContainsKey(TagIdStr);
         }
 
         public bool IsBadTag(string TagIdStr)
         {
-            bool retVal = _BadTags.ContainsKey(TagIdStr);
-            return retVal;
+            return _BadTags.ContainsKey(TagIdStr);
         }
 
         public bool IsGoodTag(string TagIdstr)
         {
-            bool retVal = _GoodTags.Contains(TagIdstr);
-            return retVal;
+            return _GoodTags.Contains(TagIdstr);
         }
 
         public PalletLineItem GetPalletLineItem(string ItemCode)
@@ -178,10 +174,10 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 ItemCode = wrappedTag.AWCTag.ItemNumber;
                 if(_PalletItems.ContainsKey(ItemCode))
                 {
-                    PalletLineItem _tempVal = _PalletItems[ItemCode];
+                    PalletLineItem lineItem = _PalletItems[ItemCode];
 
                     // PalletLineItem is a class, so this changes the entry held in the list.
-                    _tempVal.Qty = _tempVal.Qty + 1;
+                    lineItem.Qty = lineItem.Qty + 1;
 
                 }
                 else

@@ -8,7 +8,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
     {
         EPCEncoding _EPCData;
         int _ErrorCode;
-        IAWCTag AWCTag_;
+        IAWCTag _AWCTag;
 
         public PortalTagData(String EPCHexData)
         {
@@ -21,6 +21,6 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
         public EPCEncoding EPCData { get { return this._EPCData; } set { this._EPCData = value; } }
         public int ErrorCode { get { return this._ErrorCode; } set { this._ErrorCode = value; } }
-        public IAWCTag AWCTag { get { return this.AWCTag_; } set { this.AWCTag_ = value; } }
+        public IAWCTag AWCTag { get { return this._AWCTag; } set { this._AWCTag = value; } }
     }
 }
