@@ -31,7 +31,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 if (button == null) // If the given reference button to setup as the last selected one is null.
                 {
                     // Attempt to find a button within the table layout panel that belongs to the selected tab.
-                    button = FindButtonByName(ButtonLayoutPanel, BuildTabMessage(tabPage));
+                    button = FindButtonByName(ButtonLayoutPanel, BuildTabButtonName(tabPage));
                 }
 
                 if (button != null) // If the given button is not a null value.
@@ -45,24 +45,24 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             }
         }
 
-        private Button FindButtonByName(TableLayoutPanel layoutpanel, string tabname)
+        private Button FindButtonByName(TableLayoutPanel layoutpanel, string buttonName)
         {
             if (layoutpanel == null)
             {
                 return null;
             }
 
-            return FindControlByName(layoutpanel, tabname) as Button; // Cast retrieved find to a button.
+            return FindControlByName(layoutpanel, buttonName) as Button; // Cast retrieved find to a button.
         }
 
         // Loop through all controls and collect any controls within other controls (ex. Button within a table layout panel)
-        private Control FindControlByName(Control thisControl, string tabname)
+        private Control FindControlByName(Control thisControl, string name)
         {
             // Direct children are checked before any descent, so a match at this level wins over
             // deeper ones; null comes back only when no depth matches.
             foreach (Control control in thisControl.Controls)
             {
-                if (control.Name == tabname) // If the current controls name matches the tab name 
+                if (control.Name == name) // If the current controls name matches the name
                 {
                     return control; // Return the control
                 }
@@ -71,7 +71,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // After the initial loop, loop again this time but search within every child control.
             foreach (Control childControl in thisControl.Controls)
             {
-                Control found = FindControlByName(childControl, tabname);
+                Control found = FindControlByName(childControl, name);
                 if (found != null)
                     return found;
             }
@@ -79,7 +79,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             return null;
         }
 
-        private string BuildTabMessage(TabPage tab)
+        private string BuildTabButtonName(TabPage tab)
         {
             // Drops the first six characters of the tab name; a name shorter than six characters
             // throws ArgumentOutOfRangeException. A ten-character name keeps its last four.
@@ -109,10 +109,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             }
         }
 
-        private void TestConnection(string txtsqlConnection)
+        private void TestConnection(string trySql)
         {
-            string trySql = txtsqlConnection; // Take the sql connection described by the user.
-
             try
             {
                 using (SqlConnection cn = new SqlConnection()) // Create our SQL connection object.
@@ -126,18 +124,18 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 // Set the global variable to try so we can store it locally within our config file.
                 connectionString = trySql;
 
-                DialogResult dr = MessageBox.Show(
+                MessageBox.Show(
                     "Successfully connected to the SQL Server!", "Connection Success",
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (SqlException ex)
             {
-                DialogResult dr = MessageBox.Show(ex.Message,
+                MessageBox.Show(ex.Message,
                     "SQL Exception Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (Exception ex)
             {
-                DialogResult dr = MessageBox.Show(ex.Message,
+                MessageBox.Show(ex.Message,
                     "An Unexpected Error Occured", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -153,7 +151,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The EventArgs instance containing the event data.</param>
-        private void OnMaxDateChanged(object sender, EventArgs e)
+        private void OnTimeUpClicked(object sender, EventArgs e)
         {
             DateTime current = datePicker.Value; // Get the current value.
             DateTime time = current.AddMinutes(ResourceBlob.ReadDouble(2620)); // Step the value.
@@ -173,7 +171,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The EventArgs instance containing the event data.</param>
-        private void OnMinDateChanged(object sender, EventArgs e)
+        private void OnTimeDownClicked(object sender, EventArgs e)
         {
             DateTime current = datePicker.Value; // Get the current value.
             DateTime time = current.AddMinutes(ResourceBlob.ReadDouble(2632)); // Step the value.
@@ -209,17 +207,17 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         {
             // Panel state and validation follow the same checkbox, so disabled fields are never
             // validated.
-            OperatorPanel.Enabled = AllowRemoteCheckBox.Checked;
+            SqlLoginPanel.Enabled = SqlAuthCheckBox.Checked;
 
-            if (AllowRemoteCheckBox.Checked)
+            if (SqlAuthCheckBox.Checked)
             {
-                validator.AddValidation(OperatorPasswordTextBox, new ValidationRules().UserName);
-                validator.AddValidation(OperatorRoleTextBox, new ValidationRules().Password);
+                validator.AddValidation(SqlUserTextBox, new ValidationRules().UserName);
+                validator.AddValidation(SqlPasswordTextBox, new ValidationRules().Password);
                 return;
             }
 
-            validator.RemoveValidation(OperatorPasswordTextBox);
-            validator.RemoveValidation(OperatorRoleTextBox);
+            validator.RemoveValidation(SqlUserTextBox);
+            validator.RemoveValidation(SqlPasswordTextBox);
         }
 
         private string BuildConnectionString()
@@ -229,10 +227,10 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             csb.ApplicationName = Application.ProductName; // Set the application name.
             // Seconds; the builder throws ArgumentException for a negative value.
             csb.ConnectTimeout = ResourceBlob.ReadInt32(2652); // Set the connection timeout.
-            csb.DataSource = RemotePortTextBox.Text; // Set the sql server instance.
-            csb.InitialCatalog = RemoteHostTextBox.Text; // Set the sql database.
+            csb.DataSource = DataSourceTextBox.Text; // Set the sql server instance.
+            csb.InitialCatalog = InitialCatalogTextBox.Text; // Set the sql database.
 
-            if (!AllowRemoteCheckBox.Checked)
+            if (!SqlAuthCheckBox.Checked)
             {
                 // UserID and Password stay unset, so the built string carries no credentials.
                 csb.IntegratedSecurity = true; // Use windows authentication.
@@ -240,8 +238,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             else
             {
                 csb.IntegratedSecurity = false; // Use sql server authentication.
-                csb.UserID = OperatorPasswordTextBox.Text; // Set the username.
-                csb.Password = OperatorRoleTextBox.Text; // Set the password.
+                csb.UserID = SqlUserTextBox.Text; // Set the username.
+                csb.Password = SqlPasswordTextBox.Text; // Set the password.
             }
 
             // The builder quotes values containing separators such as semicolons.
@@ -250,11 +248,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
         #region uiControlEvents
 
-        private void OnHelpLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void OnDataFolderLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // On .NET Framework Process.Start uses the shell, so a URL opens in the default
             // browser.
-            Process.Start(VersionLink.Text);
+            Process.Start(DataFolderLink.Text);
         }
         #endregion
 

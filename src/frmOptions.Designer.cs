@@ -13,11 +13,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.components = new System.ComponentModel.Container();
             this.MainTabs = new System.Windows.Forms.TabControl();
             this.GeneralTab = new System.Windows.Forms.TabPage();
-            this.ScanModeLabel = new System.Windows.Forms.Label();
+            this.WarehouseLabel = new System.Windows.Forms.Label();
             this.LocationTextBox = new System.Windows.Forms.TextBox();
             this.SupervisorRoleLabel = new System.Windows.Forms.Label();
             this.SupervisorRoleTextBox = new System.Windows.Forms.TextBox();
-            this.StartDateLabel = new System.Windows.Forms.Label();
+            this.InactivityTimeoutLabel = new System.Windows.Forms.Label();
             this.datePicker = new System.Windows.Forms.DateTimePicker();
             this.AddButton = new System.Windows.Forms.Button();
             this.DeleteButton = new System.Windows.Forms.Button();
@@ -26,8 +26,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.ReaderTab = new System.Windows.Forms.TabPage();
             this.PortLabel = new System.Windows.Forms.Label();
             this.PortComboBox = new System.Windows.Forms.ComboBox();
-            this.TimeoutLabel = new System.Windows.Forms.Label();
-            this.TimeoutTextBox = new System.Windows.Forms.TextBox();
+            this.TxPowerLabel = new System.Windows.Forms.Label();
+            this.TxPowerTextBox = new System.Windows.Forms.TextBox();
             this.FilterLabel = new System.Windows.Forms.Label();
             this.FilterComboBox = new System.Windows.Forms.ComboBox();
             this.ReaderEnabledButton = new System.Windows.Forms.Button();
@@ -37,36 +37,36 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.OperatorNameLabel = new System.Windows.Forms.Label();
             this.OperatorNameTextBox = new System.Windows.Forms.TextBox();
             this.OperatorGroup = new System.Windows.Forms.GroupBox();
-            this.RemotePortLabel = new System.Windows.Forms.Label();
-            this.RemotePortTextBox = new System.Windows.Forms.TextBox();
-            this.RemoteHostLabel = new System.Windows.Forms.Label();
-            this.RemoteHostTextBox = new System.Windows.Forms.TextBox();
-            this.AllowRemoteCheckBox = new System.Windows.Forms.CheckBox();
-            this.OperatorPanel = new System.Windows.Forms.Panel();
-            this.OperatorPasswordLabel = new System.Windows.Forms.Label();
-            this.OperatorPasswordTextBox = new System.Windows.Forms.TextBox();
-            this.OperatorRoleLabel = new System.Windows.Forms.Label();
-            this.OperatorRoleTextBox = new System.Windows.Forms.TextBox();
-            this.LockButton = new System.Windows.Forms.Button();
+            this.DataSourceLabel = new System.Windows.Forms.Label();
+            this.DataSourceTextBox = new System.Windows.Forms.TextBox();
+            this.InitialCatalogLabel = new System.Windows.Forms.Label();
+            this.InitialCatalogTextBox = new System.Windows.Forms.TextBox();
+            this.SqlAuthCheckBox = new System.Windows.Forms.CheckBox();
+            this.SqlLoginPanel = new System.Windows.Forms.Panel();
+            this.SqlUserLabel = new System.Windows.Forms.Label();
+            this.SqlUserTextBox = new System.Windows.Forms.TextBox();
+            this.SqlPasswordLabel = new System.Windows.Forms.Label();
+            this.SqlPasswordTextBox = new System.Windows.Forms.TextBox();
+            this.TestConnectionButton = new System.Windows.Forms.Button();
             this.AdminTab = new System.Windows.Forms.TabPage();
             this.AdminGroup = new System.Windows.Forms.GroupBox();
             this.AdminNameLabel = new System.Windows.Forms.Label();
             this.AdminNameTextBox = new System.Windows.Forms.TextBox();
-            this.AdminCurrentPasswordLabel = new System.Windows.Forms.Label();
-            this.AdminCurrentPasswordTextBox = new System.Windows.Forms.TextBox();
             this.AdminNewPasswordLabel = new System.Windows.Forms.Label();
             this.AdminNewPasswordTextBox = new System.Windows.Forms.TextBox();
+            this.AdminRepeatPasswordLabel = new System.Windows.Forms.Label();
+            this.AdminRepeatPasswordTextBox = new System.Windows.Forms.TextBox();
             this.AdminSetButton = new System.Windows.Forms.Button();
             this.SupervisorGroup = new System.Windows.Forms.GroupBox();
             this.SupervisorNameLabel = new System.Windows.Forms.Label();
             this.SupervisorNameTextBox = new System.Windows.Forms.TextBox();
-            this.SupervisorCurrentPasswordLabel = new System.Windows.Forms.Label();
-            this.SupervisorCurrentPasswordTextBox = new System.Windows.Forms.TextBox();
             this.SupervisorNewPasswordLabel = new System.Windows.Forms.Label();
             this.SupervisorNewPasswordTextBox = new System.Windows.Forms.TextBox();
+            this.SupervisorRepeatPasswordLabel = new System.Windows.Forms.Label();
+            this.SupervisorRepeatPasswordTextBox = new System.Windows.Forms.TextBox();
             this.SupervisorSetButton = new System.Windows.Forms.Button();
             this.StatusLabel = new System.Windows.Forms.Label();
-            this.VersionLink = new System.Windows.Forms.LinkLabel();
+            this.DataFolderLink = new System.Windows.Forms.LinkLabel();
             this.ButtonLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.RefreshButton = new System.Windows.Forms.Button();
             this.SaveButton = new System.Windows.Forms.Button();
@@ -76,7 +76,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.ReaderTab.SuspendLayout();
             this.SecurityTab.SuspendLayout();
             this.OperatorGroup.SuspendLayout();
-            this.OperatorPanel.SuspendLayout();
+            this.SqlLoginPanel.SuspendLayout();
             this.AdminTab.SuspendLayout();
             this.AdminGroup.SuspendLayout();
             this.SupervisorGroup.SuspendLayout();
@@ -98,11 +98,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // 
             // GeneralTab
             // 
-            this.GeneralTab.Controls.Add(this.ScanModeLabel);
+            this.GeneralTab.Controls.Add(this.WarehouseLabel);
             this.GeneralTab.Controls.Add(this.LocationTextBox);
             this.GeneralTab.Controls.Add(this.SupervisorRoleLabel);
             this.GeneralTab.Controls.Add(this.SupervisorRoleTextBox);
-            this.GeneralTab.Controls.Add(this.StartDateLabel);
+            this.GeneralTab.Controls.Add(this.InactivityTimeoutLabel);
             this.GeneralTab.Controls.Add(this.datePicker);
             this.GeneralTab.Controls.Add(this.AddButton);
             this.GeneralTab.Controls.Add(this.DeleteButton);
@@ -115,14 +115,14 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.GeneralTab.Text = "General";
             this.GeneralTab.UseVisualStyleBackColor = true;
             // 
-            // ScanModeLabel
+            // WarehouseLabel
             // 
-            this.ScanModeLabel.AutoSize = true;
-            this.ScanModeLabel.Location = new System.Drawing.Point(12, 15);
-            this.ScanModeLabel.Name = "ScanModeLabel";
-            this.ScanModeLabel.Size = new System.Drawing.Size(65, 13);
-            this.ScanModeLabel.TabIndex = 0;
-            this.ScanModeLabel.Text = "Warehouse:";
+            this.WarehouseLabel.AutoSize = true;
+            this.WarehouseLabel.Location = new System.Drawing.Point(12, 15);
+            this.WarehouseLabel.Name = "WarehouseLabel";
+            this.WarehouseLabel.Size = new System.Drawing.Size(65, 13);
+            this.WarehouseLabel.TabIndex = 0;
+            this.WarehouseLabel.Text = "Warehouse:";
             // 
             // LocationTextBox
             // 
@@ -147,14 +147,14 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.SupervisorRoleTextBox.Size = new System.Drawing.Size(160, 20);
             this.SupervisorRoleTextBox.TabIndex = 3;
             // 
-            // StartDateLabel
+            // InactivityTimeoutLabel
             // 
-            this.StartDateLabel.AutoSize = true;
-            this.StartDateLabel.Location = new System.Drawing.Point(12, 67);
-            this.StartDateLabel.Name = "StartDateLabel";
-            this.StartDateLabel.Size = new System.Drawing.Size(97, 13);
-            this.StartDateLabel.TabIndex = 4;
-            this.StartDateLabel.Text = "Inactivity timeout:";
+            this.InactivityTimeoutLabel.AutoSize = true;
+            this.InactivityTimeoutLabel.Location = new System.Drawing.Point(12, 67);
+            this.InactivityTimeoutLabel.Name = "InactivityTimeoutLabel";
+            this.InactivityTimeoutLabel.Size = new System.Drawing.Size(97, 13);
+            this.InactivityTimeoutLabel.TabIndex = 4;
+            this.InactivityTimeoutLabel.Text = "Inactivity timeout:";
             // 
             // datePicker
             // 
@@ -174,7 +174,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.AddButton.TabIndex = 6;
             this.AddButton.Text = "+";
             this.AddButton.UseVisualStyleBackColor = true;
-            this.AddButton.Click += new System.EventHandler(this.OnMaxDateChanged);
+            this.AddButton.Click += new System.EventHandler(this.OnTimeUpClicked);
             // 
             // DeleteButton
             // 
@@ -184,7 +184,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.DeleteButton.TabIndex = 7;
             this.DeleteButton.Text = "-";
             this.DeleteButton.UseVisualStyleBackColor = true;
-            this.DeleteButton.Click += new System.EventHandler(this.OnMinDateChanged);
+            this.DeleteButton.Click += new System.EventHandler(this.OnTimeDownClicked);
             // 
             // EnableLogCheckBox
             // 
@@ -210,8 +210,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // 
             this.ReaderTab.Controls.Add(this.PortLabel);
             this.ReaderTab.Controls.Add(this.PortComboBox);
-            this.ReaderTab.Controls.Add(this.TimeoutLabel);
-            this.ReaderTab.Controls.Add(this.TimeoutTextBox);
+            this.ReaderTab.Controls.Add(this.TxPowerLabel);
+            this.ReaderTab.Controls.Add(this.TxPowerTextBox);
             this.ReaderTab.Controls.Add(this.FilterLabel);
             this.ReaderTab.Controls.Add(this.FilterComboBox);
             this.ReaderTab.Controls.Add(this.ReaderEnabledButton);
@@ -242,21 +242,21 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.PortComboBox.Size = new System.Drawing.Size(160, 21);
             this.PortComboBox.TabIndex = 1;
             // 
-            // TimeoutLabel
+            // TxPowerLabel
             // 
-            this.TimeoutLabel.AutoSize = true;
-            this.TimeoutLabel.Location = new System.Drawing.Point(12, 42);
-            this.TimeoutLabel.Name = "TimeoutLabel";
-            this.TimeoutLabel.Size = new System.Drawing.Size(115, 13);
-            this.TimeoutLabel.TabIndex = 2;
-            this.TimeoutLabel.Text = "Transmit power (dBm):";
+            this.TxPowerLabel.AutoSize = true;
+            this.TxPowerLabel.Location = new System.Drawing.Point(12, 42);
+            this.TxPowerLabel.Name = "TxPowerLabel";
+            this.TxPowerLabel.Size = new System.Drawing.Size(115, 13);
+            this.TxPowerLabel.TabIndex = 2;
+            this.TxPowerLabel.Text = "Transmit power (dBm):";
             // 
-            // TimeoutTextBox
+            // TxPowerTextBox
             // 
-            this.TimeoutTextBox.Location = new System.Drawing.Point(150, 39);
-            this.TimeoutTextBox.Name = "TimeoutTextBox";
-            this.TimeoutTextBox.Size = new System.Drawing.Size(60, 20);
-            this.TimeoutTextBox.TabIndex = 3;
+            this.TxPowerTextBox.Location = new System.Drawing.Point(150, 39);
+            this.TxPowerTextBox.Name = "TxPowerTextBox";
+            this.TxPowerTextBox.Size = new System.Drawing.Size(60, 20);
+            this.TxPowerTextBox.TabIndex = 3;
             // 
             // FilterLabel
             // 
@@ -332,13 +332,13 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // 
             // OperatorGroup
             // 
-            this.OperatorGroup.Controls.Add(this.RemotePortLabel);
-            this.OperatorGroup.Controls.Add(this.RemotePortTextBox);
-            this.OperatorGroup.Controls.Add(this.RemoteHostLabel);
-            this.OperatorGroup.Controls.Add(this.RemoteHostTextBox);
-            this.OperatorGroup.Controls.Add(this.AllowRemoteCheckBox);
-            this.OperatorGroup.Controls.Add(this.OperatorPanel);
-            this.OperatorGroup.Controls.Add(this.LockButton);
+            this.OperatorGroup.Controls.Add(this.DataSourceLabel);
+            this.OperatorGroup.Controls.Add(this.DataSourceTextBox);
+            this.OperatorGroup.Controls.Add(this.InitialCatalogLabel);
+            this.OperatorGroup.Controls.Add(this.InitialCatalogTextBox);
+            this.OperatorGroup.Controls.Add(this.SqlAuthCheckBox);
+            this.OperatorGroup.Controls.Add(this.SqlLoginPanel);
+            this.OperatorGroup.Controls.Add(this.TestConnectionButton);
             this.OperatorGroup.Location = new System.Drawing.Point(6, 40);
             this.OperatorGroup.Name = "OperatorGroup";
             this.OperatorGroup.Size = new System.Drawing.Size(420, 200);
@@ -346,102 +346,102 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.OperatorGroup.TabStop = false;
             this.OperatorGroup.Text = "SQL Server";
             // 
-            // RemotePortLabel
+            // DataSourceLabel
             // 
-            this.RemotePortLabel.AutoSize = true;
-            this.RemotePortLabel.Location = new System.Drawing.Point(6, 22);
-            this.RemotePortLabel.Name = "RemotePortLabel";
-            this.RemotePortLabel.Size = new System.Drawing.Size(68, 13);
-            this.RemotePortLabel.TabIndex = 0;
-            this.RemotePortLabel.Text = "Data source:";
+            this.DataSourceLabel.AutoSize = true;
+            this.DataSourceLabel.Location = new System.Drawing.Point(6, 22);
+            this.DataSourceLabel.Name = "DataSourceLabel";
+            this.DataSourceLabel.Size = new System.Drawing.Size(68, 13);
+            this.DataSourceLabel.TabIndex = 0;
+            this.DataSourceLabel.Text = "Data source:";
             // 
-            // RemotePortTextBox
+            // DataSourceTextBox
             // 
-            this.RemotePortTextBox.Location = new System.Drawing.Point(144, 19);
-            this.RemotePortTextBox.Name = "RemotePortTextBox";
-            this.RemotePortTextBox.Size = new System.Drawing.Size(200, 20);
-            this.RemotePortTextBox.TabIndex = 1;
+            this.DataSourceTextBox.Location = new System.Drawing.Point(144, 19);
+            this.DataSourceTextBox.Name = "DataSourceTextBox";
+            this.DataSourceTextBox.Size = new System.Drawing.Size(200, 20);
+            this.DataSourceTextBox.TabIndex = 1;
             // 
-            // RemoteHostLabel
+            // InitialCatalogLabel
             // 
-            this.RemoteHostLabel.AutoSize = true;
-            this.RemoteHostLabel.Location = new System.Drawing.Point(6, 48);
-            this.RemoteHostLabel.Name = "RemoteHostLabel";
-            this.RemoteHostLabel.Size = new System.Drawing.Size(76, 13);
-            this.RemoteHostLabel.TabIndex = 2;
-            this.RemoteHostLabel.Text = "Initial catalog:";
+            this.InitialCatalogLabel.AutoSize = true;
+            this.InitialCatalogLabel.Location = new System.Drawing.Point(6, 48);
+            this.InitialCatalogLabel.Name = "InitialCatalogLabel";
+            this.InitialCatalogLabel.Size = new System.Drawing.Size(76, 13);
+            this.InitialCatalogLabel.TabIndex = 2;
+            this.InitialCatalogLabel.Text = "Initial catalog:";
             // 
-            // RemoteHostTextBox
+            // InitialCatalogTextBox
             // 
-            this.RemoteHostTextBox.Location = new System.Drawing.Point(144, 45);
-            this.RemoteHostTextBox.Name = "RemoteHostTextBox";
-            this.RemoteHostTextBox.Size = new System.Drawing.Size(200, 20);
-            this.RemoteHostTextBox.TabIndex = 3;
+            this.InitialCatalogTextBox.Location = new System.Drawing.Point(144, 45);
+            this.InitialCatalogTextBox.Name = "InitialCatalogTextBox";
+            this.InitialCatalogTextBox.Size = new System.Drawing.Size(200, 20);
+            this.InitialCatalogTextBox.TabIndex = 3;
             // 
-            // AllowRemoteCheckBox
+            // SqlAuthCheckBox
             // 
-            this.AllowRemoteCheckBox.Location = new System.Drawing.Point(144, 71);
-            this.AllowRemoteCheckBox.Name = "AllowRemoteCheckBox";
-            this.AllowRemoteCheckBox.Size = new System.Drawing.Size(220, 24);
-            this.AllowRemoteCheckBox.TabIndex = 4;
-            this.AllowRemoteCheckBox.Text = "SQL Server authentication";
-            this.AllowRemoteCheckBox.UseVisualStyleBackColor = true;
-            this.AllowRemoteCheckBox.CheckedChanged += new System.EventHandler(this.OnSqlAuthCheckChanged);
+            this.SqlAuthCheckBox.Location = new System.Drawing.Point(144, 71);
+            this.SqlAuthCheckBox.Name = "SqlAuthCheckBox";
+            this.SqlAuthCheckBox.Size = new System.Drawing.Size(220, 24);
+            this.SqlAuthCheckBox.TabIndex = 4;
+            this.SqlAuthCheckBox.Text = "SQL Server authentication";
+            this.SqlAuthCheckBox.UseVisualStyleBackColor = true;
+            this.SqlAuthCheckBox.CheckedChanged += new System.EventHandler(this.OnSqlAuthCheckChanged);
             // 
-            // OperatorPanel
+            // SqlLoginPanel
             // 
-            this.OperatorPanel.Controls.Add(this.OperatorPasswordLabel);
-            this.OperatorPanel.Controls.Add(this.OperatorPasswordTextBox);
-            this.OperatorPanel.Controls.Add(this.OperatorRoleLabel);
-            this.OperatorPanel.Controls.Add(this.OperatorRoleTextBox);
-            this.OperatorPanel.Enabled = false;
-            this.OperatorPanel.Location = new System.Drawing.Point(0, 97);
-            this.OperatorPanel.Name = "OperatorPanel";
-            this.OperatorPanel.Size = new System.Drawing.Size(414, 56);
-            this.OperatorPanel.TabIndex = 5;
+            this.SqlLoginPanel.Controls.Add(this.SqlUserLabel);
+            this.SqlLoginPanel.Controls.Add(this.SqlUserTextBox);
+            this.SqlLoginPanel.Controls.Add(this.SqlPasswordLabel);
+            this.SqlLoginPanel.Controls.Add(this.SqlPasswordTextBox);
+            this.SqlLoginPanel.Enabled = false;
+            this.SqlLoginPanel.Location = new System.Drawing.Point(0, 97);
+            this.SqlLoginPanel.Name = "SqlLoginPanel";
+            this.SqlLoginPanel.Size = new System.Drawing.Size(414, 56);
+            this.SqlLoginPanel.TabIndex = 5;
             // 
-            // OperatorPasswordLabel
+            // SqlUserLabel
             // 
-            this.OperatorPasswordLabel.AutoSize = true;
-            this.OperatorPasswordLabel.Location = new System.Drawing.Point(6, 6);
-            this.OperatorPasswordLabel.Name = "OperatorPasswordLabel";
-            this.OperatorPasswordLabel.Size = new System.Drawing.Size(32, 13);
-            this.OperatorPasswordLabel.TabIndex = 0;
-            this.OperatorPasswordLabel.Text = "User:";
+            this.SqlUserLabel.AutoSize = true;
+            this.SqlUserLabel.Location = new System.Drawing.Point(6, 6);
+            this.SqlUserLabel.Name = "SqlUserLabel";
+            this.SqlUserLabel.Size = new System.Drawing.Size(32, 13);
+            this.SqlUserLabel.TabIndex = 0;
+            this.SqlUserLabel.Text = "User:";
             // 
-            // OperatorPasswordTextBox
+            // SqlUserTextBox
             // 
-            this.OperatorPasswordTextBox.Location = new System.Drawing.Point(144, 3);
-            this.OperatorPasswordTextBox.Name = "OperatorPasswordTextBox";
-            this.OperatorPasswordTextBox.Size = new System.Drawing.Size(200, 20);
-            this.OperatorPasswordTextBox.TabIndex = 1;
+            this.SqlUserTextBox.Location = new System.Drawing.Point(144, 3);
+            this.SqlUserTextBox.Name = "SqlUserTextBox";
+            this.SqlUserTextBox.Size = new System.Drawing.Size(200, 20);
+            this.SqlUserTextBox.TabIndex = 1;
             // 
-            // OperatorRoleLabel
+            // SqlPasswordLabel
             // 
-            this.OperatorRoleLabel.AutoSize = true;
-            this.OperatorRoleLabel.Location = new System.Drawing.Point(6, 32);
-            this.OperatorRoleLabel.Name = "OperatorRoleLabel";
-            this.OperatorRoleLabel.Size = new System.Drawing.Size(56, 13);
-            this.OperatorRoleLabel.TabIndex = 2;
-            this.OperatorRoleLabel.Text = "Password:";
+            this.SqlPasswordLabel.AutoSize = true;
+            this.SqlPasswordLabel.Location = new System.Drawing.Point(6, 32);
+            this.SqlPasswordLabel.Name = "SqlPasswordLabel";
+            this.SqlPasswordLabel.Size = new System.Drawing.Size(56, 13);
+            this.SqlPasswordLabel.TabIndex = 2;
+            this.SqlPasswordLabel.Text = "Password:";
             // 
-            // OperatorRoleTextBox
+            // SqlPasswordTextBox
             // 
-            this.OperatorRoleTextBox.Location = new System.Drawing.Point(144, 29);
-            this.OperatorRoleTextBox.UseSystemPasswordChar = true;
-            this.OperatorRoleTextBox.Name = "OperatorRoleTextBox";
-            this.OperatorRoleTextBox.Size = new System.Drawing.Size(200, 20);
-            this.OperatorRoleTextBox.TabIndex = 3;
+            this.SqlPasswordTextBox.Location = new System.Drawing.Point(144, 29);
+            this.SqlPasswordTextBox.UseSystemPasswordChar = true;
+            this.SqlPasswordTextBox.Name = "SqlPasswordTextBox";
+            this.SqlPasswordTextBox.Size = new System.Drawing.Size(200, 20);
+            this.SqlPasswordTextBox.TabIndex = 3;
             // 
-            // LockButton
+            // TestConnectionButton
             // 
-            this.LockButton.Location = new System.Drawing.Point(144, 160);
-            this.LockButton.Name = "LockButton";
-            this.LockButton.Size = new System.Drawing.Size(120, 23);
-            this.LockButton.TabIndex = 6;
-            this.LockButton.Text = "Test connection";
-            this.LockButton.UseVisualStyleBackColor = true;
-            this.LockButton.Click += new System.EventHandler(this.TestConnectionButton_Click);
+            this.TestConnectionButton.Location = new System.Drawing.Point(144, 160);
+            this.TestConnectionButton.Name = "TestConnectionButton";
+            this.TestConnectionButton.Size = new System.Drawing.Size(120, 23);
+            this.TestConnectionButton.TabIndex = 6;
+            this.TestConnectionButton.Text = "Test connection";
+            this.TestConnectionButton.UseVisualStyleBackColor = true;
+            this.TestConnectionButton.Click += new System.EventHandler(this.TestConnectionButton_Click);
             // 
             // AdminTab
             // 
@@ -459,10 +459,10 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // 
             this.AdminGroup.Controls.Add(this.AdminNameLabel);
             this.AdminGroup.Controls.Add(this.AdminNameTextBox);
-            this.AdminGroup.Controls.Add(this.AdminCurrentPasswordLabel);
-            this.AdminGroup.Controls.Add(this.AdminCurrentPasswordTextBox);
             this.AdminGroup.Controls.Add(this.AdminNewPasswordLabel);
             this.AdminGroup.Controls.Add(this.AdminNewPasswordTextBox);
+            this.AdminGroup.Controls.Add(this.AdminRepeatPasswordLabel);
+            this.AdminGroup.Controls.Add(this.AdminRepeatPasswordTextBox);
             this.AdminGroup.Controls.Add(this.AdminSetButton);
             this.AdminGroup.Location = new System.Drawing.Point(6, 6);
             this.AdminGroup.Name = "AdminGroup";
@@ -487,39 +487,39 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.AdminNameTextBox.Size = new System.Drawing.Size(160, 20);
             this.AdminNameTextBox.TabIndex = 1;
             // 
-            // AdminCurrentPasswordLabel
-            // 
-            this.AdminCurrentPasswordLabel.AutoSize = true;
-            this.AdminCurrentPasswordLabel.Location = new System.Drawing.Point(6, 48);
-            this.AdminCurrentPasswordLabel.Name = "AdminCurrentPasswordLabel";
-            this.AdminCurrentPasswordLabel.Size = new System.Drawing.Size(80, 13);
-            this.AdminCurrentPasswordLabel.TabIndex = 2;
-            this.AdminCurrentPasswordLabel.Text = "New password:";
-            // 
-            // AdminCurrentPasswordTextBox
-            // 
-            this.AdminCurrentPasswordTextBox.Location = new System.Drawing.Point(144, 45);
-            this.AdminCurrentPasswordTextBox.UseSystemPasswordChar = true;
-            this.AdminCurrentPasswordTextBox.Name = "AdminCurrentPasswordTextBox";
-            this.AdminCurrentPasswordTextBox.Size = new System.Drawing.Size(160, 20);
-            this.AdminCurrentPasswordTextBox.TabIndex = 3;
-            // 
             // AdminNewPasswordLabel
             // 
             this.AdminNewPasswordLabel.AutoSize = true;
-            this.AdminNewPasswordLabel.Location = new System.Drawing.Point(6, 74);
+            this.AdminNewPasswordLabel.Location = new System.Drawing.Point(6, 48);
             this.AdminNewPasswordLabel.Name = "AdminNewPasswordLabel";
-            this.AdminNewPasswordLabel.Size = new System.Drawing.Size(92, 13);
-            this.AdminNewPasswordLabel.TabIndex = 4;
-            this.AdminNewPasswordLabel.Text = "Repeat password:";
+            this.AdminNewPasswordLabel.Size = new System.Drawing.Size(80, 13);
+            this.AdminNewPasswordLabel.TabIndex = 2;
+            this.AdminNewPasswordLabel.Text = "New password:";
             // 
             // AdminNewPasswordTextBox
             // 
-            this.AdminNewPasswordTextBox.Location = new System.Drawing.Point(144, 71);
+            this.AdminNewPasswordTextBox.Location = new System.Drawing.Point(144, 45);
             this.AdminNewPasswordTextBox.UseSystemPasswordChar = true;
             this.AdminNewPasswordTextBox.Name = "AdminNewPasswordTextBox";
             this.AdminNewPasswordTextBox.Size = new System.Drawing.Size(160, 20);
-            this.AdminNewPasswordTextBox.TabIndex = 5;
+            this.AdminNewPasswordTextBox.TabIndex = 3;
+            // 
+            // AdminRepeatPasswordLabel
+            // 
+            this.AdminRepeatPasswordLabel.AutoSize = true;
+            this.AdminRepeatPasswordLabel.Location = new System.Drawing.Point(6, 74);
+            this.AdminRepeatPasswordLabel.Name = "AdminRepeatPasswordLabel";
+            this.AdminRepeatPasswordLabel.Size = new System.Drawing.Size(92, 13);
+            this.AdminRepeatPasswordLabel.TabIndex = 4;
+            this.AdminRepeatPasswordLabel.Text = "Repeat password:";
+            // 
+            // AdminRepeatPasswordTextBox
+            // 
+            this.AdminRepeatPasswordTextBox.Location = new System.Drawing.Point(144, 71);
+            this.AdminRepeatPasswordTextBox.UseSystemPasswordChar = true;
+            this.AdminRepeatPasswordTextBox.Name = "AdminRepeatPasswordTextBox";
+            this.AdminRepeatPasswordTextBox.Size = new System.Drawing.Size(160, 20);
+            this.AdminRepeatPasswordTextBox.TabIndex = 5;
             // 
             // AdminSetButton
             // 
@@ -535,10 +535,10 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // 
             this.SupervisorGroup.Controls.Add(this.SupervisorNameLabel);
             this.SupervisorGroup.Controls.Add(this.SupervisorNameTextBox);
-            this.SupervisorGroup.Controls.Add(this.SupervisorCurrentPasswordLabel);
-            this.SupervisorGroup.Controls.Add(this.SupervisorCurrentPasswordTextBox);
             this.SupervisorGroup.Controls.Add(this.SupervisorNewPasswordLabel);
             this.SupervisorGroup.Controls.Add(this.SupervisorNewPasswordTextBox);
+            this.SupervisorGroup.Controls.Add(this.SupervisorRepeatPasswordLabel);
+            this.SupervisorGroup.Controls.Add(this.SupervisorRepeatPasswordTextBox);
             this.SupervisorGroup.Controls.Add(this.SupervisorSetButton);
             this.SupervisorGroup.Location = new System.Drawing.Point(6, 122);
             this.SupervisorGroup.Name = "SupervisorGroup";
@@ -563,39 +563,39 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.SupervisorNameTextBox.Size = new System.Drawing.Size(160, 20);
             this.SupervisorNameTextBox.TabIndex = 1;
             // 
-            // SupervisorCurrentPasswordLabel
-            // 
-            this.SupervisorCurrentPasswordLabel.AutoSize = true;
-            this.SupervisorCurrentPasswordLabel.Location = new System.Drawing.Point(6, 48);
-            this.SupervisorCurrentPasswordLabel.Name = "SupervisorCurrentPasswordLabel";
-            this.SupervisorCurrentPasswordLabel.Size = new System.Drawing.Size(80, 13);
-            this.SupervisorCurrentPasswordLabel.TabIndex = 2;
-            this.SupervisorCurrentPasswordLabel.Text = "New password:";
-            // 
-            // SupervisorCurrentPasswordTextBox
-            // 
-            this.SupervisorCurrentPasswordTextBox.Location = new System.Drawing.Point(144, 45);
-            this.SupervisorCurrentPasswordTextBox.UseSystemPasswordChar = true;
-            this.SupervisorCurrentPasswordTextBox.Name = "SupervisorCurrentPasswordTextBox";
-            this.SupervisorCurrentPasswordTextBox.Size = new System.Drawing.Size(160, 20);
-            this.SupervisorCurrentPasswordTextBox.TabIndex = 3;
-            // 
             // SupervisorNewPasswordLabel
             // 
             this.SupervisorNewPasswordLabel.AutoSize = true;
-            this.SupervisorNewPasswordLabel.Location = new System.Drawing.Point(6, 74);
+            this.SupervisorNewPasswordLabel.Location = new System.Drawing.Point(6, 48);
             this.SupervisorNewPasswordLabel.Name = "SupervisorNewPasswordLabel";
-            this.SupervisorNewPasswordLabel.Size = new System.Drawing.Size(92, 13);
-            this.SupervisorNewPasswordLabel.TabIndex = 4;
-            this.SupervisorNewPasswordLabel.Text = "Repeat password:";
+            this.SupervisorNewPasswordLabel.Size = new System.Drawing.Size(80, 13);
+            this.SupervisorNewPasswordLabel.TabIndex = 2;
+            this.SupervisorNewPasswordLabel.Text = "New password:";
             // 
             // SupervisorNewPasswordTextBox
             // 
-            this.SupervisorNewPasswordTextBox.Location = new System.Drawing.Point(144, 71);
+            this.SupervisorNewPasswordTextBox.Location = new System.Drawing.Point(144, 45);
             this.SupervisorNewPasswordTextBox.UseSystemPasswordChar = true;
             this.SupervisorNewPasswordTextBox.Name = "SupervisorNewPasswordTextBox";
             this.SupervisorNewPasswordTextBox.Size = new System.Drawing.Size(160, 20);
-            this.SupervisorNewPasswordTextBox.TabIndex = 5;
+            this.SupervisorNewPasswordTextBox.TabIndex = 3;
+            // 
+            // SupervisorRepeatPasswordLabel
+            // 
+            this.SupervisorRepeatPasswordLabel.AutoSize = true;
+            this.SupervisorRepeatPasswordLabel.Location = new System.Drawing.Point(6, 74);
+            this.SupervisorRepeatPasswordLabel.Name = "SupervisorRepeatPasswordLabel";
+            this.SupervisorRepeatPasswordLabel.Size = new System.Drawing.Size(92, 13);
+            this.SupervisorRepeatPasswordLabel.TabIndex = 4;
+            this.SupervisorRepeatPasswordLabel.Text = "Repeat password:";
+            // 
+            // SupervisorRepeatPasswordTextBox
+            // 
+            this.SupervisorRepeatPasswordTextBox.Location = new System.Drawing.Point(144, 71);
+            this.SupervisorRepeatPasswordTextBox.UseSystemPasswordChar = true;
+            this.SupervisorRepeatPasswordTextBox.Name = "SupervisorRepeatPasswordTextBox";
+            this.SupervisorRepeatPasswordTextBox.Size = new System.Drawing.Size(160, 20);
+            this.SupervisorRepeatPasswordTextBox.TabIndex = 5;
             // 
             // SupervisorSetButton
             // 
@@ -615,15 +615,15 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.StatusLabel.Size = new System.Drawing.Size(0, 13);
             this.StatusLabel.TabIndex = 1;
             // 
-            // VersionLink
+            // DataFolderLink
             // 
-            this.VersionLink.AutoSize = true;
-            this.VersionLink.Location = new System.Drawing.Point(12, 336);
-            this.VersionLink.Name = "VersionLink";
-            this.VersionLink.Size = new System.Drawing.Size(0, 13);
-            this.VersionLink.TabIndex = 2;
-            this.VersionLink.TabStop = true;
-            this.VersionLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OnHelpLinkClicked);
+            this.DataFolderLink.AutoSize = true;
+            this.DataFolderLink.Location = new System.Drawing.Point(12, 336);
+            this.DataFolderLink.Name = "DataFolderLink";
+            this.DataFolderLink.Size = new System.Drawing.Size(0, 13);
+            this.DataFolderLink.TabIndex = 2;
+            this.DataFolderLink.TabStop = true;
+            this.DataFolderLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OnDataFolderLinkClicked);
             // 
             // ButtonLayoutPanel
             // 
@@ -685,7 +685,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             base.CancelButton = this.CancelButton;
             this.ClientSize = new System.Drawing.Size(464, 404);
             this.Controls.Add(this.ButtonLayoutPanel);
-            this.Controls.Add(this.VersionLink);
+            this.Controls.Add(this.DataFolderLink);
             this.Controls.Add(this.StatusLabel);
             this.Controls.Add(this.MainTabs);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
@@ -704,8 +704,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.SecurityTab.PerformLayout();
             this.OperatorGroup.ResumeLayout(false);
             this.OperatorGroup.PerformLayout();
-            this.OperatorPanel.ResumeLayout(false);
-            this.OperatorPanel.PerformLayout();
+            this.SqlLoginPanel.ResumeLayout(false);
+            this.SqlLoginPanel.PerformLayout();
             this.AdminTab.ResumeLayout(false);
             this.AdminTab.PerformLayout();
             this.AdminGroup.ResumeLayout(false);

@@ -37,7 +37,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // selected.
             PortComboBox.SelectedIndex   = PortComboBox.FindStringExact(Config.RG900_SerialNumber);
             validator.Invoke(
-                TimeoutTextBox,
+                TxPowerTextBox,
                 Config.RG900_TxPower_dBm,
                 _readerCtrl.MinTxPower_dBm,
                 _readerCtrl.MaxTxPower_dBm,
@@ -46,11 +46,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 ResourceBlob.ReadInt32(2412) != 0
             );
             validator.Invoke(
-                RemotePortTextBox,
+                DataSourceTextBox,
                 Config.SQLDataSource
             );
             validator.Invoke(
-                RemoteHostTextBox,
+                InitialCatalogTextBox,
                 Config.SQLInitialCatalog
             );
             validator.Invoke(
@@ -62,7 +62,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // The flag is mapped through a comparison with a stored value. This mapping and the
             // one in SaveSettings must agree, or a load-and-save round trip would change
             // SQLIntegratedSecurity.
-            AllowRemoteCheckBox.Checked = (Config.SQLIntegratedSecurity ? 1 : 0) == ResourceBlob.ReadInt32(2420);
+            SqlAuthCheckBox.Checked = (Config.SQLIntegratedSecurity ? 1 : 0) == ResourceBlob.ReadInt32(2420);
 
             // Snapshot the connection string only after every control is filled, so ValidateInputs
             // can detect whether the user changed the connection settings. Moving this line
@@ -104,7 +104,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 SupervisorRoleTextBox.Select();
                 return false;
             }
-            if ( ! validator.Validate(TimeoutTextBox) )
+            if ( ! validator.Validate(TxPowerTextBox) )
             {
                 MessageBox.Show(
                     StringTable.ReadString(4426),
@@ -115,12 +115,12 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     (MessageBoxOptions) ResourceBlob.ReadInt32(2476)
                 );
                 MainTabs.SelectTab(MainTabs.TabPages[StringTable.ReadString(4529)]);
-                TimeoutTextBox.Focus();
+                TxPowerTextBox.Focus();
                 return false;
             }
-            // An invalid remote port does not block saving outright. The user may confirm and
+            // An invalid data source does not block saving outright. The user may confirm and
             // carry on, and only the other answer stops the save.
-            if ( ! validator.Validate(RemotePortTextBox) )
+            if ( ! validator.Validate(DataSourceTextBox) )
             {
                 var userOk = MessageBox.Show(
                     StringTable.ReadString(4546),
@@ -131,12 +131,12 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 if ( (int) userOk != ResourceBlob.ReadInt32(2492) )
                 {
                     SelectButton(SaveButton);
-                    RemotePortTextBox.Focus();
+                    DataSourceTextBox.Focus();
                     return false;
                 }
             }
-            // As with the port, the user can choose to keep an invalid remote host.
-            if ( ! validator.Validate(RemoteHostTextBox) )
+            // As with the data source, the user can choose to keep an invalid initial catalog.
+            if ( ! validator.Validate(InitialCatalogTextBox) )
             {
                 var userOk = MessageBox.Show(
                     StringTable.ReadString(4638),
@@ -147,7 +147,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 if ( (int) userOk != ResourceBlob.ReadInt32(2508) )
                 {
                     SelectButton(SaveButton);
-                    RemoteHostTextBox.Focus();
+                    InitialCatalogTextBox.Focus();
                     return false;
                 }
             }
@@ -165,9 +165,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             }
             // Password and role are required only when remote access is enabled. Otherwise they
             // are not checked at all.
-            if ( AllowRemoteCheckBox.Checked )
+            if ( SqlAuthCheckBox.Checked )
             {
-                if ( ! validator.Validate(OperatorPasswordTextBox) )
+                if ( ! validator.Validate(SqlUserTextBox) )
                 {
                     MessageBox.Show(
                         StringTable.ReadString(4912),
@@ -176,10 +176,10 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                         (MessageBoxIcon) ResourceBlob.ReadInt32(2532)
                     );
                     SelectButton(SaveButton);
-                    OperatorPasswordTextBox.Focus();
+                    SqlUserTextBox.Focus();
                     return false;
                 }
-                if ( ! validator.Validate(OperatorRoleTextBox) )
+                if ( ! validator.Validate(SqlPasswordTextBox) )
                 {
                     MessageBox.Show(
                         StringTable.ReadString(5013),
@@ -188,7 +188,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                         (MessageBoxIcon) ResourceBlob.ReadInt32(2544)
                     );
                     SelectButton(SaveButton);
-                    OperatorRoleTextBox.Focus();
+                    SqlPasswordTextBox.Focus();
                     return false;
                 }
             }
@@ -208,7 +208,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 if ( (int) c != ResourceBlob.ReadInt32(2568) )
                 {
                     SelectButton(SaveButton);
-                    RemotePortTextBox.Focus();
+                    DataSourceTextBox.Focus();
                     return false;
                 }
             }
@@ -226,17 +226,17 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             Config.RG900_SerialNumber = PortComboBox.Text;
             // int.Parse throws on empty or non-numeric text, so call this only after
             // ValidateInputs has returned true.
-            Config.RG900_TxPower_dBm = int.Parse(TimeoutTextBox.Text);
-            Config.SQLDataSource  = RemotePortTextBox.Text;
-            Config.SQLInitialCatalog = RemoteHostTextBox.Text;
-            Config.SQLIntegratedSecurity = (AllowRemoteCheckBox.Checked ? 1 : 0) == ResourceBlob.ReadInt32(2580);
+            Config.RG900_TxPower_dBm = int.Parse(TxPowerTextBox.Text);
+            Config.SQLDataSource  = DataSourceTextBox.Text;
+            Config.SQLInitialCatalog = InitialCatalogTextBox.Text;
+            Config.SQLIntegratedSecurity = (SqlAuthCheckBox.Checked ? 1 : 0) == ResourceBlob.ReadInt32(2580);
             Config.OperatorName   = OperatorNameTextBox.Text;
             // With remote access off, the stored password and role are cleared to empty strings
             // rather than kept.
-            if ( AllowRemoteCheckBox.Checked )
+            if ( SqlAuthCheckBox.Checked )
             {
-                Config.SQLUser     = OperatorPasswordTextBox.Text;
-                Config.SQLPassword = OperatorRoleTextBox.Text;
+                Config.SQLUser     = SqlUserTextBox.Text;
+                Config.SQLPassword = SqlPasswordTextBox.Text;
             }
             else
             {

@@ -29,7 +29,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         internal System.Windows.Forms.Button TestButton;
         internal System.Windows.Forms.Button DetectButton;
         internal System.Windows.Forms.Button RefreshButton;
-        internal System.Windows.Forms.LinkLabel VersionLink;
+        internal System.Windows.Forms.LinkLabel DataFolderLink;
         internal System.Windows.Forms.Button BrowseButton;
         internal System.Windows.Forms.Button ApplyButton;
         internal System.Windows.Forms.Label PortLabel;
@@ -38,11 +38,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         internal System.Windows.Forms.TabPage GeneralTab;
         internal System.Windows.Forms.CheckBox EnableLogCheckBox;
         internal System.Windows.Forms.ImageList LogImageList;
-        internal System.Windows.Forms.Label ScanModeLabel;
+        internal System.Windows.Forms.Label WarehouseLabel;
         internal System.Windows.Forms.Button AddButton;
         internal System.Windows.Forms.Button DeleteButton;
         internal System.Windows.Forms.DateTimePicker datePicker;
-        internal System.Windows.Forms.Label StartDateLabel;
+        internal System.Windows.Forms.Label InactivityTimeoutLabel;
         internal System.Windows.Forms.TextBox LocationTextBox;
         internal System.Windows.Forms.TabPage ReaderTab;
         internal System.Windows.Forms.TextBox ReaderHostTextBox;
@@ -63,8 +63,8 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         internal System.Windows.Forms.TabPage FilterTab;
         internal System.Windows.Forms.Label ProcessCodeLabel;
         internal System.Windows.Forms.ComboBox PortComboBox;
-        internal System.Windows.Forms.Label TimeoutLabel;
-        internal System.Windows.Forms.TextBox TimeoutTextBox;
+        internal System.Windows.Forms.Label TxPowerLabel;
+        internal System.Windows.Forms.TextBox TxPowerTextBox;
         internal System.Windows.Forms.Label ProcessCodeNameLabel;
         internal System.Windows.Forms.Button ReaderEnabledButton;
         internal System.Windows.Forms.Label ReaderStatusLabel;
@@ -84,32 +84,32 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         internal System.Windows.Forms.GroupBox OperatorGroup;
         internal System.Windows.Forms.TextBox OperatorNameTextBox;
         internal System.Windows.Forms.Label OperatorNameLabel;
-        internal System.Windows.Forms.Panel OperatorPanel;
-        internal System.Windows.Forms.TextBox OperatorPasswordTextBox;
-        internal System.Windows.Forms.Label OperatorPasswordLabel;
-        internal System.Windows.Forms.Label OperatorRoleLabel;
-        internal System.Windows.Forms.TextBox OperatorRoleTextBox;
-        internal System.Windows.Forms.Button LockButton;
-        internal System.Windows.Forms.CheckBox AllowRemoteCheckBox;
-        internal System.Windows.Forms.TextBox RemoteHostTextBox;
-        internal System.Windows.Forms.Label RemoteHostLabel;
-        internal System.Windows.Forms.TextBox RemotePortTextBox;
-        internal System.Windows.Forms.Label RemotePortLabel;
+        internal System.Windows.Forms.Panel SqlLoginPanel;
+        internal System.Windows.Forms.TextBox SqlUserTextBox;
+        internal System.Windows.Forms.Label SqlUserLabel;
+        internal System.Windows.Forms.Label SqlPasswordLabel;
+        internal System.Windows.Forms.TextBox SqlPasswordTextBox;
+        internal System.Windows.Forms.Button TestConnectionButton;
+        internal System.Windows.Forms.CheckBox SqlAuthCheckBox;
+        internal System.Windows.Forms.TextBox InitialCatalogTextBox;
+        internal System.Windows.Forms.Label InitialCatalogLabel;
+        internal System.Windows.Forms.TextBox DataSourceTextBox;
+        internal System.Windows.Forms.Label DataSourceLabel;
         internal System.Windows.Forms.TabPage AdminTab;
         internal System.Windows.Forms.GroupBox AdminGroup;
         internal System.Windows.Forms.Label AdminNameLabel;
         internal System.Windows.Forms.Button AdminSetButton;
+        internal System.Windows.Forms.TextBox AdminRepeatPasswordTextBox;
+        internal System.Windows.Forms.Label AdminRepeatPasswordLabel;
         internal System.Windows.Forms.TextBox AdminNewPasswordTextBox;
         internal System.Windows.Forms.Label AdminNewPasswordLabel;
-        internal System.Windows.Forms.TextBox AdminCurrentPasswordTextBox;
-        internal System.Windows.Forms.Label AdminCurrentPasswordLabel;
         internal System.Windows.Forms.TextBox AdminNameTextBox;
         internal System.Windows.Forms.GroupBox SupervisorGroup;
         internal System.Windows.Forms.TextBox SupervisorNameTextBox;
-        internal System.Windows.Forms.TextBox SupervisorCurrentPasswordTextBox;
-        internal System.Windows.Forms.Label SupervisorCurrentPasswordLabel;
         internal System.Windows.Forms.TextBox SupervisorNewPasswordTextBox;
         internal System.Windows.Forms.Label SupervisorNewPasswordLabel;
+        internal System.Windows.Forms.TextBox SupervisorRepeatPasswordTextBox;
+        internal System.Windows.Forms.Label SupervisorRepeatPasswordLabel;
         internal System.Windows.Forms.Button SupervisorSetButton;
         internal System.Windows.Forms.Label SupervisorNameLabel;
         internal System.Windows.Forms.Label SupervisorRoleLabel;
@@ -133,7 +133,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             base.OnLoad(e);
 
 			// General options..
-            VersionLink.Text = App.GetDataFolder();
+            DataFolderLink.Text = App.GetDataFolder();
             foreach (TabPage tp in MainTabs.TabPages) { tp.Enabled = (viewOnly == false); }
 			activeTab = null;
 			SelectButton(RefreshButton);
@@ -176,12 +176,12 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
 		private void AdminSetButton_Click(object sender, EventArgs e) {
 			if (AdminNameTextBox.Text.Trim() == App.Configuration.AdminName) {
-				if (AdminCurrentPasswordTextBox.Text == AdminNewPasswordTextBox.Text) {
-					App.Configuration.AdminPassword = AdminCurrentPasswordTextBox.Text.Trim();
+				if (AdminNewPasswordTextBox.Text == AdminRepeatPasswordTextBox.Text) {
+					App.Configuration.AdminPassword = AdminNewPasswordTextBox.Text.Trim();
 					App.Configuration.Write();
 					AdminNameTextBox.Text = null;
-					AdminCurrentPasswordTextBox.Text = null;
 					AdminNewPasswordTextBox.Text = null;
+					AdminRepeatPasswordTextBox.Text = null;
 					return;
 				}
 				MessageBox.Show(StringTable.ReadString(4017), StringTable.ReadString(2127), (MessageBoxButtons)ResourceBlob.ReadInt32(2308), (MessageBoxIcon)ResourceBlob.ReadInt32(2312), (MessageBoxDefaultButton)ResourceBlob.ReadInt32(2316), (MessageBoxOptions)ResourceBlob.ReadInt32(2320));
@@ -192,12 +192,12 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
 		private void SupervisorSetButton_Click(object sender, EventArgs e) {
 			if (SupervisorNameTextBox.Text.Trim() == App.Configuration.SupervisorName) {
-				if (SupervisorCurrentPasswordTextBox.Text == SupervisorNewPasswordTextBox.Text) {
-					App.Configuration.SupervisorPassword = SupervisorCurrentPasswordTextBox.Text.Trim();
+				if (SupervisorNewPasswordTextBox.Text == SupervisorRepeatPasswordTextBox.Text) {
+					App.Configuration.SupervisorPassword = SupervisorNewPasswordTextBox.Text.Trim();
 					App.Configuration.Write();
 					SupervisorNameTextBox.Text = null;
-					SupervisorCurrentPasswordTextBox.Text = null;
 					SupervisorNewPasswordTextBox.Text = null;
+					SupervisorRepeatPasswordTextBox.Text = null;
 					return;
 				}
 				MessageBox.Show(StringTable.ReadString(4017), StringTable.ReadString(2127), (MessageBoxButtons)ResourceBlob.ReadInt32(2340), (MessageBoxIcon)ResourceBlob.ReadInt32(2344), (MessageBoxDefaultButton)ResourceBlob.ReadInt32(2348), (MessageBoxOptions)ResourceBlob.ReadInt32(2352));
@@ -207,9 +207,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 		}
 
 		private void TestConnectionButton_Click(object sender, EventArgs e) {
-			LockButton.Enabled = (ResourceBlob.ReadInt32(2372) != 0);
+			TestConnectionButton.Enabled = (ResourceBlob.ReadInt32(2372) != 0);
 			TestConnection(BuildConnectionString());
-			LockButton.Enabled = (ResourceBlob.ReadInt32(2376) != 0);
+			TestConnectionButton.Enabled = (ResourceBlob.ReadInt32(2376) != 0);
 		}
 
 		#region Options form zone...

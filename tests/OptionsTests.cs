@@ -97,7 +97,7 @@ namespace WarehouseRFIDVerification.Tests
 
             Assert.IsType<ArgumentOutOfRangeException>(uiErrors.Single());
             Assert.Contains("PopulateControls", uiErrors.Single().StackTrace);
-            Assert.Equal(App.GetDataFolder(), form.VersionLink.Text);
+            Assert.Equal(App.GetDataFolder(), form.DataFolderLink.Text);
             Assert.Equal("7", form.LocationTextBox.Text);
             Assert.Subset(new HashSet<object>(form.PortComboBox.Items.Cast<object>()), new HashSet<object>(SerialPort.GetPortNames()));
             Assert.All(form.MainTabs.TabPages.Cast<TabPage>(), t => Assert.True(t.Enabled));
@@ -125,7 +125,7 @@ namespace WarehouseRFIDVerification.Tests
             Open();
             var checks = WatchValidation();
             form.LocationTextBox.Text = "3";
-            form.TimeoutTextBox.Text = (reader.MaxTxPower_dBm + 10).ToString();
+            form.TxPowerTextBox.Text = (reader.MaxTxPower_dBm + 10).ToString();
 
             var boxes = Station.Answering(() => form.SaveButton.PerformClick());
 
@@ -142,14 +142,14 @@ namespace WarehouseRFIDVerification.Tests
         {
             Open();
             var checks = WatchValidation();
-            form.AllowRemoteCheckBox.Checked = true;
-            form.OperatorRoleTextBox.Text = "secret";
+            form.SqlAuthCheckBox.Checked = true;
+            form.SqlPasswordTextBox.Text = "secret";
 
             var boxes = Station.Answering(() => form.SaveButton.PerformClick());
 
             Assert.Single(boxes);
-            Assert.Equal("OperatorPasswordTextBox:False", checks.Last());
-            Assert.DoesNotContain("OperatorRoleTextBox:True", checks);
+            Assert.Equal("SqlUserTextBox:False", checks.Last());
+            Assert.DoesNotContain("SqlPasswordTextBox:True", checks);
             AssertConfigurationUnchanged();
         }
 
@@ -176,10 +176,10 @@ namespace WarehouseRFIDVerification.Tests
         {
             Open();
             ShowTab(form.SecurityTab);
-            form.RemotePortTextBox.Text = "np:127.0.0.1";
-            form.RemoteHostTextBox.Text = "eerfid";
+            form.DataSourceTextBox.Text = "np:127.0.0.1";
+            form.InitialCatalogTextBox.Text = "eerfid";
 
-            var boxes = Station.Answering(() => form.LockButton.PerformClick());
+            var boxes = Station.Answering(() => form.TestConnectionButton.PerformClick());
 
             string box = Assert.Single(boxes);
             Assert.StartsWith("An Unexpected Error Occured: ", box);
@@ -217,9 +217,9 @@ namespace WarehouseRFIDVerification.Tests
                 Assert.Contains(newPassword, File.ReadAllText(configFile));
             }
 
-            Change("admin", form.AdminNameTextBox, form.AdminCurrentPasswordTextBox, form.AdminNewPasswordTextBox,
+            Change("admin", form.AdminNameTextBox, form.AdminNewPasswordTextBox, form.AdminRepeatPasswordTextBox,
                 form.AdminSetButton, () => App.Configuration.AdminPassword, "Adm1nPw");
-            Change("super", form.SupervisorNameTextBox, form.SupervisorCurrentPasswordTextBox, form.SupervisorNewPasswordTextBox,
+            Change("super", form.SupervisorNameTextBox, form.SupervisorNewPasswordTextBox, form.SupervisorRepeatPasswordTextBox,
                 form.SupervisorSetButton, () => App.Configuration.SupervisorPassword, "Sup3rPw");
         }
 
@@ -262,22 +262,22 @@ namespace WarehouseRFIDVerification.Tests
         {
             Open();
             var validator = Station.Get<FormValidator>(form, "validator");
-            Assert.False(form.OperatorPanel.Enabled);
-            Assert.True(validator.Validate(form.OperatorPasswordTextBox));
+            Assert.False(form.SqlLoginPanel.Enabled);
+            Assert.True(validator.Validate(form.SqlUserTextBox));
 
-            form.AllowRemoteCheckBox.Checked = true;
-            Assert.True(form.OperatorPanel.Enabled);
-            Assert.False(validator.Validate(form.OperatorPasswordTextBox));
-            Assert.False(validator.Validate(form.OperatorRoleTextBox));
-            form.OperatorPasswordTextBox.Text = "eerfid";
-            form.OperatorRoleTextBox.Text = "secret";
-            Assert.True(validator.Validate(form.OperatorPasswordTextBox));
-            Assert.True(validator.Validate(form.OperatorRoleTextBox));
+            form.SqlAuthCheckBox.Checked = true;
+            Assert.True(form.SqlLoginPanel.Enabled);
+            Assert.False(validator.Validate(form.SqlUserTextBox));
+            Assert.False(validator.Validate(form.SqlPasswordTextBox));
+            form.SqlUserTextBox.Text = "eerfid";
+            form.SqlPasswordTextBox.Text = "secret";
+            Assert.True(validator.Validate(form.SqlUserTextBox));
+            Assert.True(validator.Validate(form.SqlPasswordTextBox));
 
-            form.OperatorPasswordTextBox.Text = "";
-            form.AllowRemoteCheckBox.Checked = false;
-            Assert.False(form.OperatorPanel.Enabled);
-            Assert.True(validator.Validate(form.OperatorPasswordTextBox));
+            form.SqlUserTextBox.Text = "";
+            form.SqlAuthCheckBox.Checked = false;
+            Assert.False(form.SqlLoginPanel.Enabled);
+            Assert.True(validator.Validate(form.SqlUserTextBox));
         }
 
         // JOBS 17: the link starts the data folder. Mono here has no desktop opener for a folder, so the
@@ -293,11 +293,11 @@ namespace WarehouseRFIDVerification.Tests
 
             var click = Assert.Throws<TargetInvocationException>(() =>
                 typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(form.VersionLink, new object[] { new LinkLabelLinkClickedEventArgs(form.VersionLink.Links[0]) }));
+                    .Invoke(form.DataFolderLink, new object[] { new LinkLabelLinkClickedEventArgs(form.DataFolderLink.Links[0]) }));
 
             Assert.IsType<System.ComponentModel.Win32Exception>(click.InnerException);
             Assert.Contains("Process.Start", click.InnerException.StackTrace);
-            Assert.Contains("frmOptions.OnHelpLinkClicked", click.InnerException.StackTrace);
+            Assert.Contains("frmOptions.OnDataFolderLinkClicked", click.InnerException.StackTrace);
         }
 
         // JOBS 17: a tab button highlights itself and resets the others (a refused save has highlighted Save).
