@@ -18,7 +18,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.badgeLabel = new System.Windows.Forms.Label();
             this.BadgeTextBox = new System.Windows.Forms.TextBox();
             this.licensePlateLabel = new System.Windows.Forms.Label();
-            this.UserNameTextBox = new System.Windows.Forms.TextBox();
+            this.LicensePlateTextBox = new System.Windows.Forms.TextBox();
             this.scanTab = new System.Windows.Forms.TabPage();
             this.EmployeeNameLabel = new System.Windows.Forms.Label();
             this.palletLabel = new System.Windows.Forms.Label();
@@ -88,7 +88,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.signInTab.Controls.Add(this.badgeLabel);
             this.signInTab.Controls.Add(this.BadgeTextBox);
             this.signInTab.Controls.Add(this.licensePlateLabel);
-            this.signInTab.Controls.Add(this.UserNameTextBox);
+            this.signInTab.Controls.Add(this.LicensePlateTextBox);
             this.signInTab.Location = new System.Drawing.Point(4, 22);
             this.signInTab.Name = "signInTab";
             this.signInTab.Size = new System.Drawing.Size(616, 388);
@@ -121,14 +121,14 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.licensePlateLabel.TabIndex = 2;
             this.licensePlateLabel.Text = "License Plate";
             // 
-            // UserNameTextBox
+            // LicensePlateTextBox
             // 
-            this.UserNameTextBox.Location = new System.Drawing.Point(120, 56);
-            this.UserNameTextBox.Name = "UserNameTextBox";
-            this.UserNameTextBox.Size = new System.Drawing.Size(200, 20);
-            this.UserNameTextBox.TabIndex = 3;
-            this.UserNameTextBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.OnRunNumberKeyPress);
-            this.UserNameTextBox.Validated += new System.EventHandler(this.OnUserNameChanged);
+            this.LicensePlateTextBox.Location = new System.Drawing.Point(120, 56);
+            this.LicensePlateTextBox.Name = "LicensePlateTextBox";
+            this.LicensePlateTextBox.Size = new System.Drawing.Size(200, 20);
+            this.LicensePlateTextBox.TabIndex = 3;
+            this.LicensePlateTextBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.OnRunNumberKeyPress);
+            this.LicensePlateTextBox.Validated += new System.EventHandler(this.OnLicensePlateValidated);
             // 
             // scanTab
             // 
@@ -184,7 +184,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             this.startButton.Size = new System.Drawing.Size(80, 30);
             this.startButton.TabIndex = 0;
             this.startButton.Text = "Start";
-            this.startButton.Click += new System.EventHandler(this.OnReaderStatusChanged);
+            this.startButton.Click += new System.EventHandler(this.OnStartClicked);
             // 
             // resetButton
             // 

@@ -29,7 +29,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // Trimmed so that the pattern check and the server lookup see the same value that is
             // logged.
             string userBadgeStr = control.Text.Trim();
-            Logger.Log((LogLevel)ResourceBlob.ReadInt32(808), string.Format(StringTable.ReadString(2230), userBadgeStr), Array.Empty<object>());
+            Logger.Log((LogLevel)ResourceBlob.ReadInt32(808), string.Format(StringTable.ReadString(2230), userBadgeStr));
             if(Regex.IsMatch(userBadgeStr, StringTable.ReadString(2273)))
             {
                 // Cleared first so that a failed lookup does not leave the previous user in place.
@@ -38,7 +38,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 var updatedWhen = DateTime.MinValue;
                 if(coreClient.BadgeRead(userBadgeStr, out currentUser, out updated, out updatedWhen))
                 {
-                    Logger.Log(LogLevel.DEBUG, string.Format("CWS User {0} - {1} loaded.", currentUser.EmployeeNumber, currentUser.EmployeeName), Array.Empty<object>());
+                    Logger.Log(LogLevel.DEBUG, string.Format("CWS User {0} - {1} loaded.", currentUser.EmployeeNumber, currentUser.EmployeeName));
                     return true;
                 }
             }
@@ -53,7 +53,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             // The grid and the row index are cleared together because the index holds row
             // positions from this grid.
             ClearTagGrid();
-            sessionHelper.Clear();
+            sessionTags.Clear();
             palletGroup = new PalletGroup();
             coreClient.UpdateStatus(ResourceBlob.ReadInt32(828) != 0, ResourceBlob.ReadInt32(832) != 0, reader.IsConnected);
             SetScanState(ScanState.Idle);
@@ -62,7 +62,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             reader.SetMode(ResourceBlob.ReadInt32(844));
             Activate();
         }
-        private void OnReaderStatusChanged(object sender, EventArgs e)
+        private void OnStartClicked(object sender, EventArgs e)
         {
             reader.SendCommand(ResourceBlob.ReadInt32(848));
             mainTabs.SelectedIndex = ResourceBlob.ReadInt32(852);
@@ -111,13 +111,13 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
             foreach(var tag in tags)
             {
-                string tagDescStr = null;
-                string epcDescStr = null;
+                string tagStatus = null;
+                string itemCode = null;
                 // A serial number already in the session is not checked against the group again.
                 // Only a repeat read of a record flagged as expired can raise a mismatch here.
-                if(sessionHelper.ContainsKey(tag.SerialNumber))
+                if(sessionTags.ContainsKey(tag.SerialNumber))
                 {
-                    TagRecord currentTagRecord = sessionHelper[tag.SerialNumber];
+                    TagRecord currentTagRecord = sessionTags[tag.SerialNumber];
                     if(currentTagRecord.IsExpired)
                     {
                         if(currentTagRecord.EPCData is IAWCTag)
@@ -136,10 +136,10 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     // The tag is added to the session before the group check. A tag that is not in
                     // the group therefore reaches the mismatch branch only once, and later reads
                     // take the branch above.
-                    sessionHelper.Add(tag.SerialNumber, new TagRecord(tag.EPCData));
-                    if(palletGroup.AddTag(tag.EPCData, ref tagDescStr, ref epcDescStr))
+                    sessionTags.Add(tag.SerialNumber, new TagRecord(tag.EPCData));
+                    if(palletGroup.AddTag(tag.EPCData, ref tagStatus, ref itemCode))
                     {
-                        ProcessEpc(epcDescStr);
+                        ProcessItemCode(itemCode);
                         RecordObservation(tag.EPCData);
                         indicatorLight.FlashOn((Color)ResourceBlob.ReadInt32(904), ResourceBlob.ReadInt32(908));
                     }
@@ -162,15 +162,15 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
             }
         }
         /// <summary>
-        /// Each EPC gets one grid row. A repeat read only rewrites the quantity cell of the row
+        /// Each item code gets one grid row. A repeat read only rewrites the quantity cell of the row
         /// stored in rowIndex.
         /// </summary>
-        private void ProcessEpc(string epc)
+        private void ProcessItemCode(string itemCode)
         {
-            if(rowIndex.ContainsKey(epc))
+            if(rowIndex.ContainsKey(itemCode))
             {
-                DataGridViewCell cell = TagGrid.Rows[rowIndex[epc]].Cells[ResourceBlob.ReadInt32(932)];
-                int quantity = palletGroup.GetPalletLineItem(epc).Qty;
+                DataGridViewCell cell = TagGrid.Rows[rowIndex[itemCode]].Cells[ResourceBlob.ReadInt32(932)];
+                int quantity = palletGroup.GetPalletLineItem(itemCode).Qty;
                 cell.Value = quantity.ToString();
             }
             else
@@ -179,11 +179,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 // group has no line item.
                 string description = StringTable.ReadString(2343);
                 int quantity = ResourceBlob.ReadInt32(936);
-                PalletLineItem lineItem = palletGroup.GetPalletLineItem(epc);
+                PalletLineItem lineItem = palletGroup.GetPalletLineItem(itemCode);
                 CWSRFIDRecord rfidRecord = null;
                 var updated = false;
                 var updatedWhen = DateTime.MinValue;
-                if(coreClient.RFIDRead(epc, out rfidRecord, out updated, out updatedWhen))
+                if(coreClient.RFIDRead(itemCode, out rfidRecord, out updated, out updatedWhen))
                 {
                     description = rfidRecord.Description;
                 }
@@ -192,13 +192,13 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     quantity = lineItem.Qty;
                 }
                 var values = new object[ResourceBlob.ReadInt32(944)];
-                values[ResourceBlob.ReadInt32(948)] = epc;
+                values[ResourceBlob.ReadInt32(948)] = itemCode;
                 values[ResourceBlob.ReadInt32(952)] = description;
                 values[ResourceBlob.ReadInt32(956)] = quantity;
                 // The position returned by Add is stored so that later reads can find this row
                 // without searching the grid.
                 int index = TagGrid.Rows.Add(values);
-                rowIndex.Add(epc, index);
+                rowIndex.Add(itemCode, index);
             }
             TagGrid.Refresh();
         }
@@ -213,7 +213,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         }
         private void OnRunNumberKeyPress(object sender, KeyPressEventArgs e)
         {
-            errorProvider.SetError(UserNameTextBox, string.Empty);
+            errorProvider.SetError(LicensePlateTextBox, string.Empty);
             if(e.KeyChar == ResourceBlob.ReadInt32(964))
             {
                 errorProvider.Clear();

@@ -13,7 +13,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 	public partial class frmMain : System.Windows.Forms.Form
 	{
 		#region ----------------------------------- CCC EVENTS -----------------------------------
-		private void OnConnectionStatusChanged(object sender, bool eventArgsStatus)
+		private void OnConnectionStatusChanged(object sender, bool isConnected)
 		{
 			try
 			{
@@ -21,12 +21,12 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 				// thread, and the return stops the body from touching controls here.
 				if (InvokeRequired)
 				{
-					BeginInvoke(new CoreClientControl.ConnectionStatusChangedDelegate(OnConnectionStatusChanged), new[] { sender, eventArgsStatus });
+					BeginInvoke(new CoreClientControl.ConnectionStatusChangedDelegate(OnConnectionStatusChanged), new[] { sender, isConnected });
 					return;
 				}
 				// When the link comes up, the screen moves from the first tab to the second; other
 				// tabs are left alone.
-				if (eventArgsStatus)
+				if (isConnected)
 				{
 					if (mainTabs.SelectedIndex == 0)
 						mainTabs.SelectedIndex = 1;
@@ -116,11 +116,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 			 {
 				 // Both values are read before the dialog opens so that changes made inside it can
 				 // be detected afterwards.
-				 var original1CType = App.Configuration.VerboseLoggingEnabled;
+				 var originalVerboseLogging = App.Configuration.VerboseLoggingEnabled;
 				 var originalDbSchema = App.Configuration.SQLInitialCatalog;
-				 var ddr = frmOption.ShowDialog();
+				 frmOption.ShowDialog();
 
-				 if ( original1CType != App.Configuration.VerboseLoggingEnabled )
+				 if ( originalVerboseLogging != App.Configuration.VerboseLoggingEnabled )
 				 {
 					 App.Configuration.Read();
 
@@ -174,7 +174,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
         #endregion Menu event handlers
 
-		private bool VerifyPassword( string allowedUsers )
+		private bool VerifyPassword( string allowedBadges )
 		{
 			var passwordAccepted = false;
 			var frmEnterPswd = new frmEnterPassword();
@@ -183,7 +183,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 				// Only a confirmed dialog is checked; cancelling returns false without a message.
 				if ( frmEnterPswd.ShowDialog() == DialogResult.OK )
 				{
-					if ( IsBadgeInList( allowedUsers, frmEnterPswd.Password ) )
+					if ( IsBadgeInList( allowedBadges, frmEnterPswd.Password ) )
 					{
 						passwordAccepted = true;
 					}
@@ -209,20 +209,20 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 		/// because '1' precedes it, while "5678" matches. An empty or whitespace list or badge is
 		/// always refused.
 		/// </summary>
-		private static bool IsBadgeInList( string allowedUsers, string badge )
+		private static bool IsBadgeInList( string allowedBadges, string badge )
 		{
-			if ( string.IsNullOrWhiteSpace( allowedUsers ) || string.IsNullOrWhiteSpace( badge ) )
+			if ( string.IsNullOrWhiteSpace( allowedBadges ) || string.IsNullOrWhiteSpace( badge ) )
 				return false;
 
-			var index = allowedUsers.IndexOf( badge, StringComparison.Ordinal );
+			var index = allowedBadges.IndexOf( badge, StringComparison.Ordinal );
 			while ( index >= 0 )
 			{
 				var end = index + badge.Length;
-				if ( ( index == 0 || !char.IsLetterOrDigit( allowedUsers[index - 1] ) ) &&
-				     ( end == allowedUsers.Length || !char.IsLetterOrDigit( allowedUsers[end] ) ) )
+				if ( ( index == 0 || !char.IsLetterOrDigit( allowedBadges[index - 1] ) ) &&
+				     ( end == allowedBadges.Length || !char.IsLetterOrDigit( allowedBadges[end] ) ) )
 					return true;
 				// Searching again from index + 1 also finds matches that overlap a rejected one.
-				index = allowedUsers.IndexOf( badge, index + 1, StringComparison.Ordinal );
+				index = allowedBadges.IndexOf( badge, index + 1, StringComparison.Ordinal );
 			}
 			return false;
 		}
@@ -300,14 +300,14 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 			}
 		}
 
-		private void OnUserNameChanged( object sender, EventArgs e )
+		private void OnLicensePlateValidated( object sender, EventArgs e )
 		{
 			ApplyLoginState( BadgeTextBox.Text, false );
 		}
 
 		private void ApplyLoginState( string badge, bool isRetry )
 		{
-			badgeControl.LogInUser( currentUser, UserNameTextBox.Text );
+			badgeControl.LogInUser( currentUser, LicensePlateTextBox.Text );
 			BadgeTextBox.Text = "";
 			EmployeeNameLabel.Text = currentUser.EmployeeName;
 			mainTabs.SelectedIndex = 2;

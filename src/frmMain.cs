@@ -45,7 +45,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         private ScanState scanState;
         private PalletGroup palletGroup;
         private BadgeControl badgeControl;
-        private TagDictionary sessionHelper;
+        private TagDictionary sessionTags;
         private IContainer components;
         internal Button SettingsButton;
         internal ContextMenuStrip SettingsMenu;
@@ -76,7 +76,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         internal Label palletLabel;
         internal Button startButton;
         private ErrorProvider errorProvider;
-        private TextBox UserNameTextBox;
+        private TextBox LicensePlateTextBox;
         internal Label statusMessageLabel;
         private Label counterLabel;
         private ProgressBar progressBar;
@@ -120,14 +120,14 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
 
             this.EnsureVisibleOnScreen();
 
-            this.sessionHelper = new TagDictionary();
+            this.sessionTags = new TagDictionary();
 
             this.formValidator = FormValidator.From(this);
 
             // The badge box has no pattern; TryAuthenticate decides whether it is valid.
             this.formValidator.With(this.BadgeTextBox, String.Empty, new FormValidator.CustomValidator(this.TryAuthenticate), false);
 
-            this.formValidator.With(this.UserNameTextBox, String.Empty, "License Plate", false);
+            this.formValidator.With(this.LicensePlateTextBox, String.Empty, "License Plate", false);
 
             this.formValidator.Validated(new FormValidator.ControlValidatedDelegate(this.OnFormValidated));
 
@@ -211,7 +211,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                 this.coreClient.TagObservationSent += new CoreClientControl.TagObservationSentDelegate(this.OnTagObservationSent);
                 this.coreClient.TagObservationStored += new CoreClientControl.TagObservationStoredDelegate(this.OnTagObservationStored);
                 this.coreClient.Initialize();
-                this.coreClient.WithLogging(Settings.LOG_DATAGRAMS != false, Settings.LOG_STATISTICS != false, Settings.LOG_MEASUREMENTS != false);
+                this.coreClient.WithLogging(Settings.LOG_DATAGRAMS, Settings.LOG_STATISTICS, Settings.LOG_MEASUREMENTS);
             }
 
             // The result is whether Connect succeeded, whether or not the client was just created.
@@ -307,7 +307,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         private void OnLightStatusChanged(TL50USBLight sender, TL50USBLight.CtrlState newState)
         {
         }
-        private void OnLightConnectionChanged(bool connnectionStatus)
+        private void OnLightConnectionChanged(bool connectionStatus)
         {
         }
         /// <summary>

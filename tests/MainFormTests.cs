@@ -41,7 +41,7 @@ namespace WarehouseRFIDVerification.Tests
         private T Field<T>(string name) => Station.Get<T>(form, name);
         private TabControl Tabs => Field<TabControl>("mainTabs");
         private TextBox BadgeBox => Field<TextBox>("BadgeTextBox");
-        private TextBox PlateBox => Field<TextBox>("UserNameTextBox");
+        private TextBox PlateBox => Field<TextBox>("LicensePlateTextBox");
         private ErrorProvider Errors => Field<ErrorProvider>("errorProvider");
         private string ScanState => Field<object>("scanState").ToString();
         private string LogFile => Path.Combine(Station.Root, AppConfig.AssemblyInfo.FullName + ".log");
@@ -184,7 +184,7 @@ namespace WarehouseRFIDVerification.Tests
             Assert.Equal("12345.678", badges.CurrentStationNumber);
         }
 
-        // JOBS.md 5 (stops at the grid row: frmMain.PalletScan.cs ProcessEpc, new object[ResourceBlob.ReadInt32(944)])
+        // JOBS.md 5 (stops at the grid row: frmMain.PalletScan.cs ProcessItemCode, new object[ResourceBlob.ReadInt32(944)])
         [Fact]
         public void PalletScanTakesEachTagThroughTheSessionAndThePalletGroup()
         {
@@ -194,7 +194,7 @@ namespace WarehouseRFIDVerification.Tests
             form.startButton.PerformClick();
             Assert.Equal("Scanning", ScanState);
 
-            var session = Field<TagDictionary>("sessionHelper");
+            var session = Field<TagDictionary>("sessionTags");
             PalletGroup pallet = null;
             Assert.True(Station.PumpUntil(() => session.Count == 4 && (pallet = Field<PalletGroup>("palletGroup")).TotalQty == 4
                 && form.PalletCountLabel.Text == "4", 10000), "session " + session.Count + ", label " + form.PalletCountLabel.Text);
@@ -231,7 +231,7 @@ namespace WarehouseRFIDVerification.Tests
             // Later reads are no longer processed.
             Station.Field(Station.SampleTags);
             Station.PumpUntil(() => false, 1000);
-            Assert.Equal(1, Field<TagDictionary>("sessionHelper").Count);
+            Assert.Equal(1, Field<TagDictionary>("sessionTags").Count);
             Assert.Equal("Mismatched", ScanState);
         }
 
