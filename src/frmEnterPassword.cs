@@ -64,7 +64,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         {
             if (disposing)
             {
-                if (components is object)
+                if (components != null)
                 {
                     components.Dispose();
                 }
