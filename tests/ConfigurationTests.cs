@@ -8,7 +8,7 @@ using Xunit;
 
 namespace WarehouseRFIDVerification.Tests
 {
-    /// <summary>JOBS.md 12 (the JSON configuration) and 22 (data folder, connection string) through App.</summary>
+    /// <summary>The JSON configuration, the data folder and the connection string, through App.</summary>
     public class ConfigurationTests
     {
         public ConfigurationTests()

@@ -11,8 +11,7 @@ using Light = Tl50UsbDotNet.Tl50UsbDotNet;
 namespace WarehouseRFIDVerification.Tests
 {
     /// <summary>
-    /// JOBS.md 19 (the TL50 light, followed through the log of the simulated light) and 20 (the badge
-    /// control).
+    /// The TL50 light, followed through the log of the simulated light, and the badge control.
     /// </summary>
     public class DeviceTests
     {

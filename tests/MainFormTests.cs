@@ -14,7 +14,7 @@ using Xunit;
 namespace WarehouseRFIDVerification.Tests
 {
     /// <summary>
-    /// JOBS.md 1-11: the real main window, shown under Xvfb, driven as the operator drives it, against
+    /// The real main window, shown under Xvfb, driven as the operator drives it, against
     /// the simulated reader, light and core service.
     /// </summary>
     public class MainFormTests : IDisposable
@@ -88,7 +88,6 @@ namespace WarehouseRFIDVerification.Tests
             return File.Exists(path) ? File.ReadAllLines(path).Count(l => l.Contains("\tstatus\t")) : 0;
         }
 
-        // JOBS.md 1
         [Fact]
         public void StartOpensTheWindowConfigurationLogLightAndDevices()
         {
@@ -106,7 +105,6 @@ namespace WarehouseRFIDVerification.Tests
             Assert.True(Field<BadgeControl>("badgeControl").IsConfigured);
         }
 
-        // JOBS.md 2
         [Fact]
         public void CoreTunnelStatusFollowsTheCoreAndItsConnectionMovesToSignIn()
         {
@@ -132,7 +130,6 @@ namespace WarehouseRFIDVerification.Tests
             Assert.True(Station.PumpUntil(() => form.ConnectionStatusLabel.Text == "Core Tunnel: OK", 5000));
         }
 
-        // JOBS.md 3
         [Fact]
         public void ReaderStatusFollowsTheSimulatedReader()
         {
@@ -152,7 +149,6 @@ namespace WarehouseRFIDVerification.Tests
                 form.ReaderStatusLabel.Text);
         }
 
-        // JOBS.md 4
         [Fact]
         public void SignInRefusesBlankAndUnknownBadgesThenSignsTheOperatorIn()
         {
@@ -184,7 +180,7 @@ namespace WarehouseRFIDVerification.Tests
             Assert.Equal("12345.678", badges.CurrentStationNumber);
         }
 
-        // JOBS.md 5 (stops at the grid row: frmMain.PalletScan.cs ProcessItemCode, new object[ResourceBlob.ReadInt32(944)])
+        // Stops at the grid row (frmMain.PalletScan.cs ProcessItemCode, new object[ResourceBlob.ReadInt32(944)])
         [Fact]
         public void PalletScanTakesEachTagThroughTheSessionAndThePalletGroup()
         {
@@ -213,7 +209,6 @@ namespace WarehouseRFIDVerification.Tests
             Assert.Equal(4, session.Count);
         }
 
-        // JOBS.md 6
         [Fact]
         public void RefusedTagStopsTheScan()
         {
@@ -235,7 +230,6 @@ namespace WarehouseRFIDVerification.Tests
             Assert.Equal("Mismatched", ScanState);
         }
 
-        // JOBS.md 7
         [Fact]
         public void ResetGoesIdleSignsOutClearsTheFieldsAndTellsTheCore()
         {
@@ -255,7 +249,6 @@ namespace WarehouseRFIDVerification.Tests
             Assert.Equal(before + 1, StatusLines());
         }
 
-        // JOBS.md 8
         [Fact]
         public void BadgeInactivityResetsTheScreenByItself()
         {
@@ -277,7 +270,7 @@ namespace WarehouseRFIDVerification.Tests
             Assert.False(badges.IsActive);
         }
 
-        // JOBS.md 9 (the allowed badge is covered by the options tests)
+        // The allowed badge is covered by the options tests.
         [Fact]
         public void SettingsRefuseABadgeNotInTheAdminListAndACancelledPrompt()
         {
@@ -315,7 +308,7 @@ namespace WarehouseRFIDVerification.Tests
             }
         }
 
-        // JOBS.md 9: the admin list is matched by whole badges only
+        // The admin list is matched by whole badges only
         [Fact]
         public void AdminBadgeMustBeAWholeEntryOfTheList()
         {
@@ -331,7 +324,6 @@ namespace WarehouseRFIDVerification.Tests
             Assert.False(check("CD987654321", " "));
         }
 
-        // JOBS.md 10
         [Fact]
         public void AboutBoxShowsProductAndVersion()
         {
@@ -351,7 +343,6 @@ namespace WarehouseRFIDVerification.Tests
             Assert.NotEqual("", AppConfig.AssemblyInfo.ProductName);
         }
 
-        // JOBS.md 11
         [Fact]
         public void CloseGoesIdleTurnsTheLightOffReleasesAllAndSavesThePlace()
         {

@@ -15,8 +15,8 @@ using Xunit;
 namespace WarehouseRFIDVerification.Tests
 {
     /// <summary>
-    /// The options dialog (JOBS.md 13-17) driven as an admin drives it, and the main window applying the
-    /// settings after it (JOBS.md 9). PopulateControls stops at the picker's date (frmOptions.Settings.cs:30, a
+    /// The options dialog driven as an admin drives it, and the main window applying the
+    /// settings after it. PopulateControls stops at the picker's date (frmOptions.Settings.cs:30, a
     /// date of year 0 from the hidden value blob): the exception reaches Application.ThreadException, the
     /// dialog stays open with what OnLoad filled before the stop, and these tests go on from there.
     /// </summary>
@@ -88,7 +88,7 @@ namespace WarehouseRFIDVerification.Tests
             return checks;
         }
 
-        // JOBS 13: OnLoad fills the link, the tabs, the reader ports and the warehouse, then stops.
+        // OnLoad fills the link, the tabs, the reader ports and the warehouse, then stops.
         [Fact]
         public void Fill_ShowsDataFolderPortsAndWarehouse_UpToThePickerDate()
         {
@@ -116,7 +116,7 @@ namespace WarehouseRFIDVerification.Tests
             }
         }
 
-        // JOBS 14: a save passes the field checks and stops at the confirmation of a changed connection
+        // A save passes the field checks and stops at the confirmation of a changed connection
         // (the snapshot PopulateControls takes at its end is never taken); nothing is written, not even an
         // out-of-range transmit power.
         [Fact]
@@ -135,7 +135,7 @@ namespace WarehouseRFIDVerification.Tests
             AssertConfigurationUnchanged();
         }
 
-        // JOBS 14: with SQL authentication on, an empty user name is refused with its message before the
+        // With SQL authentication on, an empty user name is refused with its message before the
         // connection confirmation.
         [Fact]
         public void Save_WithSqlLoginAndNoUserName_IsRefusedAtTheUserBox()
@@ -153,7 +153,7 @@ namespace WarehouseRFIDVerification.Tests
             AssertConfigurationUnchanged();
         }
 
-        // JOBS 14: Cancel leaves the configuration as it was.
+        // Cancel leaves the configuration as it was.
         [Fact]
         public void Cancel_LeavesTheConfigurationUnchanged()
         {
@@ -167,7 +167,7 @@ namespace WarehouseRFIDVerification.Tests
             AssertConfigurationUnchanged();
         }
 
-        // JOBS 15: no SQL Server answers here, so the test shows the error message. The connect timeout
+        // No SQL Server answers here, so the test shows the error message. The connect timeout
         // is the hidden 0 (frmOptions.ControlEvents.cs:231: wait for ever), under which a TCP data source, even a
         // closed loopback port, blocks Open; a named-pipe data source on the loopback address is refused
         // at once without contacting anything.
@@ -186,7 +186,7 @@ namespace WarehouseRFIDVerification.Tests
             Assert.Contains("named pipes", box);
         }
 
-        // JOBS 16: the name must match and the two passwords agree; each refusal shows its message and
+        // The name must match and the two passwords agree; each refusal shows its message and
         // keeps the stored password; an accepted change is written to the file and the boxes are cleared.
         [Fact]
         public void PasswordChange_ChecksNameAndRepeat_ThenWritesTheConfiguration()
@@ -223,7 +223,7 @@ namespace WarehouseRFIDVerification.Tests
                 form.SupervisorSetButton, () => App.Configuration.SupervisorPassword, "Sup3rPw");
         }
 
-        // JOBS 17: the + and - buttons step the time; at the wrap boundaries the stepped value (the hidden
+        // The + and - buttons step the time; at the wrap boundaries the stepped value (the hidden
         // step of frmOptions.ControlEvents.cs:159/179) does not pass the limit, so the value stays there.
         [Fact]
         public void TimeStep_AtTheWrapBoundaries_StaysWithinThePicker()
@@ -243,7 +243,7 @@ namespace WarehouseRFIDVerification.Tests
             Assert.Equal(picker.MinDate, picker.Value);
         }
 
-        // JOBS 17: the log check box takes an image of its image list on either state.
+        // The log check box takes an image of its image list on either state.
         [Fact]
         public void LogCheckBox_ShowsAnImageOfItsList()
         {
@@ -255,7 +255,7 @@ namespace WarehouseRFIDVerification.Tests
             }
         }
 
-        // JOBS 17: SQL authentication enables the user and password fields and adds their validation;
+        // SQL authentication enables the user and password fields and adds their validation;
         // turning it off disables them and drops it again.
         [Fact]
         public void SqlAuthentication_EnablesTheLoginFieldsAndTheirValidation()
@@ -280,7 +280,7 @@ namespace WarehouseRFIDVerification.Tests
             Assert.True(validator.Validate(form.SqlUserTextBox));
         }
 
-        // JOBS 17: the link starts the data folder. Mono here has no desktop opener for a folder, so the
+        // The link starts the data folder. Mono here has no desktop opener for a folder, so the
         // start opens nothing and fails with Win32Exception; where an opener is on PATH the test stops
         // rather than open a window.
         [Fact]
@@ -300,7 +300,7 @@ namespace WarehouseRFIDVerification.Tests
             Assert.Contains("frmOptions.OnDataFolderLinkClicked", click.InnerException.StackTrace);
         }
 
-        // JOBS 17: a tab button highlights itself and resets the others (a refused save has highlighted Save).
+        // A tab button highlights itself and resets the others (a refused save has highlighted Save).
         [Fact]
         public void TabButton_HighlightsTheClickedButton()
         {
@@ -315,7 +315,7 @@ namespace WarehouseRFIDVerification.Tests
             Assert.Equal(SystemColors.Control, form.CancelButton.BackColor);
         }
 
-        // JOBS 9 (after the dialog): an admin badge opens the options dialog; when it closes, the main
+        // An admin badge opens the options dialog; when it closes, the main
         // window applies the saved log level and transmit power; a badge not in the list is denied.
         [Fact]
         public void MainWindow_AfterTheDialog_AppliesTheSavedSettings()

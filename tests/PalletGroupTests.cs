@@ -7,7 +7,7 @@ using Xunit;
 
 namespace WarehouseRFIDVerification.Tests
 {
-    /// <summary>JOBS.md 21: the pallet group, the session's tag dictionary and the tag record's expiry.</summary>
+    /// <summary>The pallet group, the session's tag dictionary and the tag record's expiry.</summary>
     public class PalletGroupTests
     {
         public PalletGroupTests()

@@ -13,7 +13,7 @@ using Record = CabineTrack.Talvonia.WarehouseRFIDVerification.MXeControl.WriteTa
 namespace WarehouseRFIDVerification.Tests
 {
     /// <summary>
-    /// JOBS.md 18 and issue 8: MXeControl as the main window makes it (GetDefaultMXeControl, Initialize),
+    /// MXeControl as the main window makes it (GetDefaultMXeControl, Initialize),
     /// against the simulated reader of the field file.
     /// </summary>
     public class ReaderTests : IDisposable
