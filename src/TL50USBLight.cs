@@ -479,7 +479,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         }
 
         /// <summary>
-        /// CtrlEventData is the transport mechanism between the control interface and the processing layer.
+        /// CtrlEvent is the transport mechanism between the control interface and the processing layer.
         /// </summary>
         public class CtrlEvent
         {
