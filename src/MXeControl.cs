@@ -38,7 +38,7 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         /// <summary>
         /// Wake up interval in milliseconds.
         /// </summary>
-        protected const int mWakeupInterval = DEFAULT_WAKEUP_INTERVAL_MS;
+        protected const int WAKEUP_INTERVAL_MS = DEFAULT_WAKEUP_INTERVAL_MS;
 
         //Sleep time in milliseconds between connection attempts.
         private const int cConnectionSleep = 500;

@@ -37,9 +37,9 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
         protected const int DEFAULT_WAKEUP_INTERVAL_MS = MAX_WAKEUP_INTERVAL_MS;
 
         /// <summary>
-        /// mWakupInterval is the current wakeup interval being used.
+        /// WAKEUP_INTERVAL_MS is the wakeup interval being used.
         /// </summary>
-        protected const int mWakeupInterval = DEFAULT_WAKEUP_INTERVAL_MS;
+        protected const int WAKEUP_INTERVAL_MS = DEFAULT_WAKEUP_INTERVAL_MS;
 
         /// <summary>
         /// LightSegment is the segment of the light that is driven.
@@ -239,11 +239,11 @@ namespace CabineTrack.Talvonia.WarehouseRFIDVerification
                     }
                     else
                     {
-                        // mWakeupInterval is a constant 60000 ms, so this wait always ends within
+                        // WAKEUP_INTERVAL_MS is a constant 60000 ms, so this wait always ends within
                         // a minute. On timeout WaitAny returns WaitHandle.WaitTimeout, which is
                         // not below the array length of 2, so nothing is sent and the loop simply
                         // passes again.
-                        waitResult = WaitHandle.WaitAny(WaitEvents, mWakeupInterval, false);
+                        waitResult = WaitHandle.WaitAny(WaitEvents, WAKEUP_INTERVAL_MS, false);
 
                         // Only process the pending command when one of the handles was signaled.
                         if (waitResult < WaitEvents.Length)
